@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using EA;
+using System.IO;
+using UMLNoteFormater;
+using System.Windows.Forms;
+using Selberix.Talnorio.Supporting;
+using Attribute = EA.Attribute;
+using System.Net.Http;
+
+namespace Selberix.EA.Tools
+{
+    /// <summary>
+    /// Copies the package selected in the project browser into a new project file built from the
+    /// embedded template, then relabels its class stereotypes for the SERES format.
+    /// </summary>
+    public class GeneratorUML_SERESTransformasjon : Generator
+    {
+        public GeneratorUML_SERESTransformasjon(Repository repository) : base(repository)
+        {            
+        }
+
+        public void ExecuteTransformerToSERES()
+        {
+            try
+            {
+                Package package = _repository.GetTreeSelectedPackage();
+
+                // The export and the new project file are both placed in the folder of the open
+                // project, so that folder must be writable.
+                string eaFolder = Path.GetDirectoryName(_repository.ConnectionString);
+                string folderPath = eaFolder + @"\xmi\pakkekopiering.xmi";
+                string folderPath2 = Path.GetDirectoryName(folderPath);
+                string temaPakkenavn = package.Name + "_SERES.eap";
+                string malPakkenavn = eaFolder + '\\' + temaPakkenavn;
+
+                // ExportPackageXMI writes to the file path but the xmi subfolder may not exist
+                // yet.
+                if (!Directory.Exists(folderPath2))
+                {
+                    Directory.CreateDirectory(folderPath2);
+                }
+
+                // Keeps the tool's own dialogs from interrupting the export and import.
+                _repository.SuppressEADialogs = true;
+                _repository.GetProjectInterface().ExportPackageXMI(package.PackageGUID, EnumXMIType.xmiEADefault, 1, 0, 0, 0, folderPath);
+
+                // Create a file to write to.
+                Stream myStream = this.GetType().Assembly.GetManifestResourceStream("Selberix.EA.Tools.mal.eap");
+                // File.Create overwrites an earlier output of the same name, so running again on
+                // one package replaces its copy.
+                FileStream fileStream = File.Create(malPakkenavn);
+                myStream.CopyTo(fileStream);
+                // The file must be closed before the second repository opens it.
+                fileStream.Close();
+
+                Repository newRepository = new Repository();
+                newRepository.OpenFile(malPakkenavn);
+
+                //Importer 'tema'-pakken inn i den nye malen
+                newRepository.GetProjectInterface().ImportPackageXMI("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}", folderPath, 1, 1);
+
+                // The template is expected to hold a package with this GUID; the import above
+                // targets the same GUID, so the two must match.
+                Package temaInEAFile = newRepository.GetPackageByGuid("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}");
+
+                ConvertClasses(temaInEAFile, newRepository);
+
+                // Exit releases the file before it is opened in its associated program.
+                newRepository.Exit();
+                System.Diagnostics.Process.Start(malPakkenavn);
+
+
+            }
+            catch (Exception e)
+            {
+                // Any failure, including no selected package or a missing template resource, is
+                // only logged and the method returns without a result.
+                LogDebug(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Walks the package and all nested packages depth first. The repository argument is passed
+        /// down but never used.
+        /// </summary>
+        private void ConvertClasses(Package childPackage, Repository repository)
+        {
+            Package package = childPackage;
+            foreach (Element eaClass in package.Elements)
+            {
+                if (eaClass.Type == "Class")
+                {
+                    // Matching ignores case, so "CodeList" and "ENUMERATION" both become Kodeliste
+                    // along with all their attributes.
+                    if (eaClass.Stereotype.ToLower() == "codelist" || eaClass.Stereotype.ToLower() == "enumeration")
+                    {
+                        eaClass.Stereotype = "Kodeliste";
+                        eaClass.Update();
+
+                        foreach (Attribute attribute in eaClass.Attributes)
+                        {
+                            attribute.Stereotype = "Kodelisteelement";
+                            attribute.Update();
+                        }
+                    } 
+                    else if (eaClass.Stereotype.ToLower() == "datatype")
+                    {
+                        eaClass.Stereotype = "Objekttype";
+                        eaClass.Update();
+                    }
+                    else
+                    {
+                        // Any other class, including one with no stereotype, becomes Komplekstype.
+                        eaClass.Stereotype = "Komplekstype";
+                        eaClass.Update();                        
+                    }
+                }
+            }
+            foreach (Package viewPackage in childPackage.Packages)
+            {
+                ConvertClasses(viewPackage, repository);
+            }
+        }
+
+        /// <summary>
+        /// The category argument is ignored; every message goes out as "System".
+        /// </summary>
+        private void LogDebug(string message, string category = @"System")
+        {
+            base.LogDebug(message, "System");
+        }
+    }
+}
