@@ -1,195 +1,174 @@
-namespace EA {
- // Signatures of every EA member that 001 and 003 call (see EA-SURFACE.md); bodies are placeholders. dynamic = what EA returns as a VARIANT.
- public class Repository {
-  public Repository() {}
-  public string ConnectionString { get; set; }
-  public Collection Models { get; set; }
-  public int LibraryVersion { get; set; }
-  public bool SuppressEADialogs { get; set; }
-  public Element GetElementByID(int ElementID) => null;
-  public Element GetElementByGuid(string GUID) => null;
-  public Package GetPackageByID(int PackageID) => null;
-  public Package GetPackageByGuid(string GUID) => null;
-  public Attribute GetAttributeByGuid(string GUID) => null;
-  public Package GetTreeSelectedPackage() => null;
-  public dynamic GetTreeSelectedObject() => null;
-  public Project GetProjectInterface() => null;
-  public DocumentGenerator CreateDocumentGenerator() => null;
-  public bool OpenFile(string FilePath) => false;
-  public void CloseFile() {}
-  public void Exit() {}
-  public void RefreshModelView(int PackageID) {}
-  public void OpenDiagram(int DiagramID) {}
-  public void CloseDiagram(int DiagramID) {}
-  public void CreateOutputTab(string Name) {}
-  public void EnsureOutputVisible(string Name) {}
-  public void WriteOutput(string Name, string String, int ID) {}
- }
- public class Collection : System.Collections.IEnumerable {
-  public System.Collections.Generic.IEnumerator<dynamic> GetEnumerator() => null;
-  System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => null;
-  public short Count { get; set; }
-  public dynamic AddNew(string Name, string Type) => null;
-  public dynamic GetAt(short index) => null;
-  public dynamic GetByName(string Name) => null;
-  public void Refresh() {}
- }
- public interface IDualPackage {
-  Element Element { get; }
-  Collection Elements { get; }
-  Collection Packages { get; }
- }
- public class Package : IDualPackage {
-  public string Name { get; set; }
-  public string PackageGUID { get; set; }
-  public int PackageID { get; set; }
-  public Element Element { get; set; }
-  public Collection Elements { get; set; }
-  public Collection Packages { get; set; }
-  public Collection Diagrams { get; set; }
-  public bool Update() => false;
- }
- public class Element {
-  public string Name { get; set; }
-  public string Alias { get; set; }
-  public string Stereotype { get; set; }
-  public string StereotypeEx { get; set; }
-  public string Notes { get; set; }
-  public string Type { get; set; }
-  public string MetaType { get; set; }
-  public string Abstract { get; set; }
-  public string Gentype { get; set; }
-  public string Tag { get; set; }
-  public int ElementID { get; set; }
-  public string ElementGUID { get; set; }
-  public int PackageID { get; set; }
-  public bool Locked { get; set; }
-  public Collection Attributes { get; set; }
-  public Collection AttributesEx { get; set; }
-  public Collection Connectors { get; set; }
-  public Collection TaggedValues { get; set; }
-  public Collection Constraints { get; set; }
-  public Collection Elements { get; set; }
-  public Collection Realizes { get; set; }
-  public bool Update() => false;
-  public void Refresh() {}
-  public string GetLastError() => null;
- }
- public class Attribute {
-  public string Name { get; set; }
-  public string Alias { get; set; }
-  public string Type { get; set; }
-  public string Notes { get; set; }
-  public string Default { get; set; }
-  public string Stereotype { get; set; }
-  public string StereotypeEx { get; set; }
-  public string AttributeGUID { get; set; }
-  public int AttributeID { get; set; }
-  public int ClassifierID { get; set; }
-  public bool IsID { get; set; }
-  public string LowerBound { get; set; }
-  public string UpperBound { get; set; }
-  public Collection TaggedValues { get; set; }
-  public bool Update() => false;
-  public string GetLastError() => null;
- }
- public class Connector {
-  public string Name { get; set; }
-  public string Notes { get; set; }
-  public string Type { get; set; }
-  public string MetaType { get; set; }
-  public string Subtype { get; set; }
-  public string Stereotype { get; set; }
-  public string StereotypeEx { get; set; }
-  public string Direction { get; set; }
-  public string TransitionEvent { get; set; }
-  public int ConnectorID { get; set; }
-  public int ClientID { get; set; }
-  public int SupplierID { get; set; }
-  public int StartPointX { get; set; }
-  public int StartPointY { get; set; }
-  public int EndPointX { get; set; }
-  public int EndPointY { get; set; }
-  public ConnectorEnd ClientEnd { get; set; }
-  public ConnectorEnd SupplierEnd { get; set; }
-  public Collection TaggedValues { get; set; }
-  public bool Update() => false;
- }
- public class ConnectorEnd {
-  public int Aggregation { get; set; }
-  public string Cardinality { get; set; }
-  public bool IsNavigable { get; set; }
-  public string Role { get; set; }
-  public Collection TaggedValues { get; set; }
- }
- public class TaggedValue {
-  public string Name { get; set; }
-  public string Value { get; set; }
-  public string Notes { get; set; }
-  public bool Update() => false;
- }
- public class AttributeTag {
-  public string Name { get; set; }
-  public string Value { get; set; }
-  public string Notes { get; set; }
-  public bool Update() => false;
- }
- public class ConnectorTag {
-  public string Name { get; set; }
-  public string Value { get; set; }
-  public bool Update() => false;
- }
- public class RoleTag {
-  public string Tag { get; set; }
-  public string Value { get; set; }
-  public bool Update() => false;
- }
- public class Constraint {
-  public string Name { get; set; }
-  public string Notes { get; set; }
-  public string Type { get; set; }
- }
- public class Diagram {
-  public string Name { get; set; }
-  public string Notes { get; set; }
-  public string DiagramGUID { get; set; }
-  public int DiagramID { get; set; }
-  public string ExtendedStyle { get; set; }
-  public Collection DiagramObjects { get; set; }
-  public bool Update() => false;
- }
- public class DiagramObject {
-  public int ElementID { get; set; }
-  public int left { get; set; }
-  public int top { get; set; }
-  public bool ShowInheritedAttributes { get; set; }
-  public bool ShowPackageAttributes { get; set; }
-  public bool ShowPrivateAttributes { get; set; }
-  public bool ShowProtectedAttributes { get; set; }
-  public bool ShowPublicAttributes { get; set; }
-  public bool Update() => false;
- }
- public class Project {
-  public string ExportPackageXMI(string PackageGUID, EnumXMIType XMIType, int DiagramXML, int DiagramImage, int FormatXML, int UseDTD, string FileName) => null;
-  public string ImportPackageXMI(string PackageGUID, string FileName, int ImportDiagrams, int StripGUID) => null;
-  public string GUIDtoXML(string GUID) => null;
-  public bool LayoutDiagramEx(string DiagramGUID, int LayoutStyle, int Iterations, int LayerSpacing, int ColumnSpacing, bool SavetoDiagram) => false;
-  public string SaveDiagramImageToFile(string FileName) => null;
- }
- public enum EnumXMIType { xmiEADefault }
- public enum DocumentBreak { breakPage }
- public enum DocumentType { dtDOCX }
- public enum DocumentPageOrientation { pagePortrait }
- public class DocumentGenerator {
-  public bool NewDocument(string TemplateName) => false;
-  public bool SetPageOrientation(DocumentPageOrientation Orientation) => false;
-  public bool InsertBreak(DocumentBreak Break) => false;
-  public bool InsertText(string Text, string Style) => false;
-  public bool InsertTableOfContents() => false;
-  public bool DocumentElement(int ElementID, int NestingLevel, string TemplateName) => false;
-  public bool DocumentDiagram(int DiagramID, int NestingLevel, string TemplateName) => false;
-  public bool SaveDocument(string FileName, DocumentType nDocType) => false;
-  public string GetLastError() => null;
- }
+// Stands in for Enterprise Architect (EA): the Repository of EA's automation interface, over an in-memory model
+// read from and written back to a plain XML model file (ModelFile.cs). It also plays EA's project browser
+// (tree selection) and output window.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Selberix.Tests")]
+
+namespace EA
+{
+    public class Repository
+    {
+        internal readonly Collection ModelList;
+        internal readonly Dictionary<int, Package> PackageIndex = new Dictionary<int, Package>();
+        internal readonly Dictionary<int, Element> ElementIndex = new Dictionary<int, Element>();
+        internal readonly Dictionary<int, Attribute> AttributeIndex = new Dictionary<int, Attribute>();
+        internal readonly Dictionary<int, Connector> ConnectorIndex = new Dictionary<int, Connector>();
+        internal readonly Dictionary<int, Diagram> DiagramIndex = new Dictionary<int, Diagram>();
+        // Every WriteOutput line as "[tab] text".
+        internal readonly List<string> Output = new List<string>();
+        // Tree selection in the project browser: a Package, Element or Diagram.
+        internal object SelectedObject { get; set; }
+        internal bool Loading;
+        internal int OpenDiagramID;
+        private readonly Project project;
+        private bool open;
+        private int nextId;
+
+        public Repository()
+        {
+            ModelList = new Collection((n, t) => new Package(this, null, n));
+            project = new Project(this);
+        }
+
+        public string ConnectionString { get; private set; } = "";
+        // Throws when no model is open, as EA does.
+        public Collection Models => open ? ModelList : throw new InvalidOperationException("No project is open");
+        public int LibraryVersion => 1560;
+        public bool SuppressEADialogs { get; set; }
+
+        public Element GetElementByID(int ElementID) =>
+            FindElement(ElementID) ?? throw new ArgumentException("Can't find matching ID: " + ElementID);
+
+        public Element GetElementByGuid(string GUID) =>
+            ElementIndex.Values.FirstOrDefault(e => Same(e.ElementGUID, GUID));
+
+        public Package GetPackageByID(int PackageID) =>
+            PackageIndex.TryGetValue(PackageID, out var p) ? p : throw new ArgumentException("Can't find matching ID: " + PackageID);
+
+        public Package GetPackageByGuid(string GUID) =>
+            PackageIndex.Values.FirstOrDefault(p => Same(p.PackageGUID, GUID));
+
+        public Attribute GetAttributeByGuid(string GUID) =>
+            AttributeIndex.Values.FirstOrDefault(a => Same(a.AttributeGUID, GUID));
+
+        public Package GetTreeSelectedPackage()
+        {
+            switch (SelectedObject)
+            {
+                case Package p: return p;
+                case Element e: return FindPackage(e.PackageID);
+                case Diagram d: return d.Package;
+                default: return null;
+            }
+        }
+
+        public dynamic GetTreeSelectedObject() => SelectedObject;
+        public Project GetProjectInterface() => project;
+        public DocumentGenerator CreateDocumentGenerator() => new DocumentGenerator(this);
+
+        public bool OpenFile(string FilePath)
+        {
+            if (!File.Exists(FilePath)) return false;
+            Clear();
+            ConnectionString = Path.GetFullPath(FilePath);
+            ModelFile.Load(this, ConnectionString);
+            open = true;
+            var first = ModelList.All.Cast<Package>().FirstOrDefault()?.Packages.All.FirstOrDefault();
+            SelectedObject = first;
+            return true;
+        }
+
+        // Writes the model back to its file and closes it.
+        public void CloseFile()
+        {
+            if (!open) return;
+            Save();
+            Clear();
+        }
+
+        public void Exit()
+        {
+            CloseFile();
+        }
+
+        public void RefreshModelView(int PackageID)
+        {
+        }
+
+        public void OpenDiagram(int DiagramID)
+        {
+            OpenDiagramID = DiagramID;
+        }
+
+        public void CloseDiagram(int DiagramID)
+        {
+            if (OpenDiagramID == DiagramID) OpenDiagramID = 0;
+        }
+
+        public void CreateOutputTab(string Name)
+        {
+        }
+
+        public void EnsureOutputVisible(string Name)
+        {
+        }
+
+        public void WriteOutput(string Name, string String, int ID)
+        {
+            var line = "[" + Name + "] " + String;
+            Output.Add(line);
+            Console.WriteLine(line);
+        }
+
+        // Selects the package at a '/'-separated path of names starting with a model root, e.g. "Model/App/Sub".
+        internal Package SelectPackage(string path)
+        {
+            Package found = null;
+            var list = ModelList;
+            foreach (var name in path.Split('/'))
+            {
+                found = list.All.Cast<Package>().FirstOrDefault(p => p.Name == name);
+                if (found == null) return null;
+                list = found.Packages;
+            }
+            SelectedObject = found;
+            return found;
+        }
+
+        internal void Save()
+        {
+            if (open && ConnectionString != "") ModelFile.Save(this, ConnectionString);
+        }
+
+        internal int NextId() => ++nextId;
+        internal static string NewGuid() => "{" + Guid.NewGuid().ToString().ToUpperInvariant() + "}";
+        internal Element FindElement(int id) => ElementIndex.TryGetValue(id, out var e) ? e : null;
+        internal Package FindPackage(int id) => PackageIndex.TryGetValue(id, out var p) ? p : null;
+
+        internal void ApplyProfile(string stereotype, Collection tags, Func<string, object> create)
+        {
+            if (!Loading) ArcGisProfile.Apply(stereotype, tags, create);
+        }
+
+        private static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+
+        private void Clear()
+        {
+            ModelList.All.Clear();
+            ModelList.Refresh();
+            PackageIndex.Clear();
+            ElementIndex.Clear();
+            AttributeIndex.Clear();
+            ConnectorIndex.Clear();
+            DiagramIndex.Clear();
+            SelectedObject = null;
+            OpenDiagramID = 0;
+            open = false;
+        }
+    }
 }
-namespace EA { static class Host { static void Main(string[] args) {} } }
