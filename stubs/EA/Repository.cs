@@ -41,14 +41,23 @@ namespace EA
         public int LibraryVersion => 1560;
         public bool SuppressEADialogs { get; set; }
 
-        public Element GetElementByID(int ElementID) =>
-            FindElement(ElementID) ?? throw new ArgumentException("Can't find matching ID: " + ElementID);
+        // An object fetched by ID reads its collections fresh, as EA hands out a new object.
+        public Element GetElementByID(int ElementID)
+        {
+            var e = FindElement(ElementID) ?? throw new ArgumentException("Can't find matching ID: " + ElementID);
+            foreach (var c in new[] { e.Attributes, e.Connectors, e.TaggedValues, e.Elements }) c.Refresh();
+            return e;
+        }
 
         public Element GetElementByGuid(string GUID) =>
             ElementIndex.Values.FirstOrDefault(e => Same(e.ElementGUID, GUID));
 
-        public Package GetPackageByID(int PackageID) =>
-            PackageIndex.TryGetValue(PackageID, out var p) ? p : throw new ArgumentException("Can't find matching ID: " + PackageID);
+        public Package GetPackageByID(int PackageID)
+        {
+            var p = FindPackage(PackageID) ?? throw new ArgumentException("Can't find matching ID: " + PackageID);
+            foreach (var c in new[] { p.Elements, p.Packages, p.Diagrams }) c.Refresh();
+            return p;
+        }
 
         public Package GetPackageByGuid(string GUID) =>
             PackageIndex.Values.FirstOrDefault(p => Same(p.PackageGUID, GUID));
