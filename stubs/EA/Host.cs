@@ -32,8 +32,8 @@ namespace EA
             Directory.SetCurrentDirectory(Path.GetDirectoryName(addinPath));
             dynamic addin = Activator.CreateInstance(type);
             var repo = new Repository();
-            addin.EA_Connect(repo);
-            addin.EA_OnInitializeUserRules(repo);
+            Run(() => addin.EA_Connect(repo));
+            Run(() => addin.EA_OnInitializeUserRules(repo));
             if (args.Length > 1) Open(repo, Path.Combine(start, args[1]));
 
             string line;
@@ -44,7 +44,7 @@ namespace EA
                 var command = space < 0 ? line : line.Substring(0, space);
                 var arg = space < 0 ? "" : line.Substring(space + 1).Trim();
                 if (command == "quit") break;
-                try
+                Run(() =>
                 {
                     switch (command)
                     {
@@ -65,14 +65,23 @@ namespace EA
                             Console.WriteLine("commands: open <file>, select <package path>, show, menu, click <item label>, validate, save, quit");
                             break;
                     }
-                }
-                catch (Exception e)
-                {
-                    Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
-                }
+                });
             }
-            addin.EA_Disconnect();
+            Run(() => addin.EA_Disconnect());
             return 0;
+        }
+
+        // An error in the add-in is printed and the host goes on, as EA reports it and goes on.
+        private static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+            }
         }
 
         private static void Open(Repository repo, string file)
