@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 
 namespace EA
 {
@@ -23,6 +24,8 @@ namespace EA
                 Console.Error.WriteLine("usage: mono EA.exe <path of Selberix.EA.Tools.dll> [model]");
                 return 2;
             }
+            // Commands and menu labels (e.g. "&Slå på/av alias i diagram") are UTF-8 whatever the locale.
+            Console.InputEncoding = Console.OutputEncoding = new UTF8Encoding(false);
             var start = Directory.GetCurrentDirectory();
             var addinPath = Path.GetFullPath(args[0]);
             // The add-in's references to EA resolve to this program, as they do to the running EA.
@@ -34,7 +37,7 @@ namespace EA
             var repo = new Repository();
             Run(() => addin.EA_Connect(repo));
             Run(() => addin.EA_OnInitializeUserRules(repo));
-            if (args.Length > 1) Open(repo, Path.Combine(start, args[1]));
+            if (args.Length > 1) Run(() => Open(repo, Path.Combine(start, args[1])));
 
             string line;
             while ((line = Console.ReadLine()) != null)
