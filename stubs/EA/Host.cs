@@ -35,6 +35,9 @@ namespace EA
             Directory.SetCurrentDirectory(Path.GetDirectoryName(addinPath));
             dynamic addin = Activator.CreateInstance(type);
             var repo = new Repository();
+            // Commands typed by another program: a message box the add-in shows is printed and closed, as a user
+            // would read and close it.
+            if (Console.IsInputRedirected) System.Windows.Forms.Application.Idle += CloseMessageBoxes;
             Run(() => addin.EA_Connect(repo));
             Run(() => addin.EA_OnInitializeUserRules(repo));
             if (args.Length > 1) Run(() => Open(repo, Path.Combine(start, args[1])));
@@ -84,6 +87,16 @@ namespace EA
             catch (Exception e)
             {
                 Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+            }
+        }
+
+        private static void CloseMessageBoxes(object sender, EventArgs e)
+        {
+            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+            {
+                var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form);
+                Console.WriteLine("[message] " + form.Text + ": " + text);
+                form.Close();
             }
         }
 
