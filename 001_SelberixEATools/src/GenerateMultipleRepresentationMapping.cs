@@ -12,7 +12,7 @@ namespace Selberix.EA.Tools
     /// direct, nested and inherited attributes. Source and destination names are built by their own
     /// settings.
     /// </summary>
-    public class GeneratorFMEmapping : Generator
+    public class GeneratorFMEmapping : BaseGenerator
     {
         private readonly FmeMappingSettings _sourceSettings;
         private readonly FmeMappingSettings _destinationSettings;

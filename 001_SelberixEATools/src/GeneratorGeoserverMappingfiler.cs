@@ -8,7 +8,7 @@ using System.Text;
 
 namespace Selberix.EA.Tools
 {
-    public class GeneratorGeoserverMappingfiler : Generator
+    public class GeneratorGeoserverMappingfiler : BaseGenerator
     {
         /// <summary>
         /// An empty value selects local '#' references in the association mappings instead of WFS

@@ -5,7 +5,7 @@ using Attribute = EA.Attribute;
 
 namespace Selberix.EA.Tools
 {
-    public class GeneratorMetakatProduktspesifikasjonOld : Generator
+    public class GeneratorMetakatProduktspesifikasjonOld : BaseGenerator
     {
         public GeneratorMetakatProduktspesifikasjonOld(Repository repository) : base(repository) { }
 

@@ -11,7 +11,7 @@ using geometryUtil = Selberix.GISTools.Generators.ArcGIS.GeometryBuilder;
 
 namespace Selberix.EA.Tools
 {
-    public class GeneratorSOSI_ArcGISTransformasjon : Generator
+    public class GeneratorSOSI_ArcGISTransformasjon : BaseGenerator
     {
         // For backgroundworker
         private readonly BackgroundWorker _worker;

@@ -14,7 +14,7 @@ namespace Selberix.EA.Tools
     /// Copies the package selected in the project browser into a new project file built from the
     /// embedded template, then relabels its class stereotypes for the SERES format.
     /// </summary>
-    public class GeneratorUML_SERESTransformasjon : Generator
+    public class GeneratorUML_SERESTransformasjon : BaseGenerator
     {
         public GeneratorUML_SERESTransformasjon(Repository repository) : base(repository)
         {            

@@ -24,7 +24,7 @@ namespace Selberix.EA.Tools
     /// Writes an ISO 19131-style product specification document for the selected package, using the
     /// repository handed to the base Generator.
     /// </summary>
-    public class GeneratorISO19131Dokumentasjon : Generator
+    public class GeneratorISO19131Dokumentasjon : BaseGenerator
     {
         public GeneratorISO19131Dokumentasjon(global::EA.Repository repository) : base(repository)
         { }

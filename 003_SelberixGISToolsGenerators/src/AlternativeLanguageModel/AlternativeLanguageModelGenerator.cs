@@ -80,7 +80,7 @@ namespace Selberix.GISTools.Generators.AlternativeLanguageModel
             {
                 UpdateNameToAlternativeLanguageName(element);
 
-                foreach (EA.Attribute elementAttribute in element.Attributes)
+                foreach (global::EA.Attribute elementAttribute in element.Attributes)
                 {
                     UpdateNameToAlternativeLanguageName(elementAttribute);
                 }

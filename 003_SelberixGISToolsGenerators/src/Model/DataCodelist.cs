@@ -11,7 +11,7 @@ namespace Selberix.GISTools.Generators.Model
         /// With no default, the attribute name is the code and its notes are the description. With
         /// a default, the default is the code and the name becomes the description.
         /// </summary>
-        public DataCodelist(EA.Attribute attribute)
+        public DataCodelist(global::EA.Attribute attribute)
         {
             if (string.IsNullOrEmpty(attribute.Default))
             {

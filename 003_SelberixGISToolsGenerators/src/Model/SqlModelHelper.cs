@@ -9,7 +9,7 @@ namespace Selberix.GISTools.Generators.Model
         /// Normalizes a name for SQL: lower-cased, special characters replaced, then national
         /// characters transliterated, in that order.
         /// </summary>
-        public static string PrepareString(string input, TransliterationStrategy transliterationStrategyOfNorwegianCharacters)
+        public static string PrepareString(this string input, TransliterationStrategy transliterationStrategyOfNorwegianCharacters)
         {
             var replacedSpecialChars = input.ToLower();
             replacedSpecialChars = RepositoryUtil.ReplaceSpecialChars(replacedSpecialChars);

@@ -113,9 +113,9 @@ namespace Selberix.GISTools.Generators.Model
             return _element.Stereotype.Equals("datatype", StringComparison.InvariantCultureIgnoreCase);
         }
 
-        public Collection GetConnectors()
+        public IEnumerable<Connector> GetConnectors()
         {
-            return _element.Connectors;
+            return _element.Connectors.Cast<Connector>();
         }
 
         public virtual IList<DataCodelist> GetAttributesAsCodeList()

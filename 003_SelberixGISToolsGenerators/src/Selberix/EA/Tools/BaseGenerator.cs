@@ -3,11 +3,11 @@ using Attribute = EA.Attribute;
 
 namespace Selberix.EA.Tools
 {
-    public abstract class Generator
+    public abstract class BaseGenerator
     {
         protected readonly global::EA.Repository _repository;
 
-        protected Generator(global::EA.Repository repository)
+        protected BaseGenerator(global::EA.Repository repository)
         {
             _repository = repository;
         }
@@ -62,6 +62,27 @@ namespace Selberix.EA.Tools
         protected string GetTaggedValueFromElement(Element element, string taggedValueName)
         {
             return RepositoryUtil.GetTaggedValueFromElement(element, taggedValueName);
+        }
+
+        /// <summary>
+        /// Sets the value of the element's tag with this name, or adds the tag when it is missing.
+        /// </summary>
+        protected void SaveTaggedValueOnElement(Element element, string taggedValueName, string value)
+        {
+            foreach (TaggedValue taggedValue in element.TaggedValues)
+            {
+                if (taggedValue.Name == taggedValueName)
+                {
+                    taggedValue.Value = value;
+                    taggedValue.Update();
+                    return;
+                }
+            }
+
+            TaggedValue newTaggedValue = element.TaggedValues.AddNew(taggedValueName, "");
+            newTaggedValue.Value = value;
+            newTaggedValue.Update();
+            element.TaggedValues.Refresh();
         }
     }
 }
