@@ -174,7 +174,7 @@ namespace Selberix.Tests.SqlModel
 
             Assert.StartsWith("CREATE SCHEMA app AUTHORIZATION eier;", sql);
             Assert.Contains(string.Join(System.Environment.NewLine, "CREATE TABLE app.bygning (", "objid serial,", "navn text NOT NULL,",
-                "bygningsnr int NOT NULL,", "omraade geometry(Polygon, 25833),", "gate text,", "eiendom_fk int,", "status text", ")"), sql);
+                "bygningsnr int NOT NULL,", "omraade geometry(Polygon, 25833),", "gate text,", "eiendom_fk int,", "status text)"), sql);
             Assert.Contains("INSERT INTO app.status (identifier, description) VALUES ('A', 'aktiv');", sql);
             var primaryKey = sql.IndexOf("ALTER TABLE app.eiendom ADD PRIMARY KEY (objid);");
             var foreignKey = sql.IndexOf("ALTER TABLE app.bygning ADD FOREIGN KEY (eiendom_fk) REFERENCES app.eiendom(objid) MATCH SIMPLE ON UPDATE CASCADE ON DELETE CASCADE;");
