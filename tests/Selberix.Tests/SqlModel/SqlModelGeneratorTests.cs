@@ -1,4 +1,7 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Linq;
 using System.Xml.Linq;
 using EA;
@@ -56,12 +59,12 @@ namespace Selberix.Tests.SqlModel
   </package>
 </package></model>";
 
-        private static Repository Open()
+        private static Repository Open(string model = Model)
         {
             var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             var file = Path.Combine(folder, "model.eap");
-            File.WriteAllText(file, Model);
+            File.WriteAllText(file, model);
             var repository = new Repository();
             repository.OpenFile(file);
             return repository;
@@ -214,6 +217,40 @@ namespace Selberix.Tests.SqlModel
             var rom = byPath["app:rom"].Element(dg + "Complex");
             Assert.Equal("app:Rom|bygning_fk|app:areal", PathOf(rom) + "|" + (string)rom.Element(dg + "Join").Attribute("toColumns") + "|" + PathOf(rom.Element(dg + "Primitive")));
             Assert.Equal("db.eier_eiendel", (string)byPath["app:eier"].Descendants(dg + "Join").Single().Attribute("table"));
+        }
+
+        [Theory]
+        [InlineData("codeList", true, "0301:Oslo")]
+        [InlineData("defaultCodeSpace", true, "0301:Oslo")]
+        [InlineData("codeList", false, "lokal:Lokal kode")]
+        public void ExternalCodeListIsReadFromTheRegisterOrElseFromItsOwnValues(string tag, bool registerAnswers, string codes)
+        {
+            var socket = new TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)socket.LocalEndpoint).Port + "/kommune/";
+            socket.Stop();
+            using (var register = new HttpListener())
+            {
+                if (registerAnswers)
+                {
+                    register.Prefixes.Add(url);
+                    register.Start();
+                    register.BeginGetContext(result =>
+                    {
+                        var response = register.EndGetContext(result).Response;
+                        var gml = Encoding.UTF8.GetBytes("<Dictionary xmlns='http://www.opengis.net/gml/3.2'><dictionaryEntry><Definition>" +
+                            "<identifier>0301</identifier><description>Oslo</description></Definition></dictionaryEntry></Dictionary>");
+                        response.OutputStream.Write(gml, 0, gml.Length);
+                        response.Close();
+                    }, null);
+                }
+                var model = Generate(Open("<model><package name='Model'><package name='App'><element name='Kommune' type='Class' stereotype='codeList'>" +
+                    "<tag name='asDictionary' value='true'/><tag name='" + tag + "' value='" + url + "'/>" +
+                    "<attribute name='lokal' type='' lower='1' upper='1' notes='Lokal kode'/></element></package></package></model>"),
+                    new PrimaryKeySettings("serial", false), new TransliterateNorwegianCharatersToTwoChars());
+
+                Assert.Equal(codes, string.Join(",", Find(model, "kommune").DataCodelist.Select(c => c.Identifier + ":" + c.Description)));
+            }
         }
     }
 }
