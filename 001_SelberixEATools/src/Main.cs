@@ -2,7 +2,7 @@ using Selberix.EA.Tools.Properties;
 using Selberix.EA.Tools.SOSI;
 using Selberix.GISTools.CryptoLicensing;
 using Selberix.GISTools.Generators;
-using Selberix.Talnorio.SOSI.Model;
+using Selberix.Kartverket.SOSI.Model;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

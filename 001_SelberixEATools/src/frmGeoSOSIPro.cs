@@ -11,6 +11,7 @@ namespace Selberix.EA.Tools
     public partial class frmGeoSOSIPro : Form
     {
         private Repository _repository;
+        private RepositoryLogger _repositoryLogger;
 
         public frmGeoSOSIPro()
         {

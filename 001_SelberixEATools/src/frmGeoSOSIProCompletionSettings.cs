@@ -17,6 +17,7 @@ namespace Selberix.EA.Tools
     public partial class frmGeoSOSIProCompletionSettings : Form
     {
         private Repository _repository;
+        private RepositoryLogger _repositoryLogger;
         private List<Objekttype> _objectTypes;
 
         public frmGeoSOSIProCompletionSettings()

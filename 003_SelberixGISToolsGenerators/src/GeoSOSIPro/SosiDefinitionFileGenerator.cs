@@ -1,4 +1,3 @@
-using Selberix.GISTools.Generators.Utils;
 using Selberix.Kartverket.SOSI.Model;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using System.Text;
 using Selberix.Kartverket.SOSI.Model;
-using Selberix.GISTools.Generators.Utils;
 
 namespace Selberix.GISTools.Generators.GeoSOSIPro
 {
