@@ -32,17 +32,14 @@ namespace Selberix.GISTools.Generators.GeoSOSIPro
                 model.AddTable(table);
                 for (var type = objectType; type != null; type = type.Inkluder)
                 {
-                    AddColumns(model, table, objectType.UML_Navn, type.Egenskaper, new ColumnOriginData(), transliterationStrategy);
+                    AddColumns(table, type.Egenskaper, new ColumnOriginData());
                 }
                 new AttributeWithAncestorsNameColumnNamingStrategy().ResolveColumnNames(model);
 
                 AddRow(csv, schemaName + table.Name, string.Empty, objectType.UML_Navn);
-                foreach (var relationTable in model.Tables)
+                foreach (var column in table.Columns)
                 {
-                    foreach (var column in relationTable.Columns)
-                    {
-                        AddRow(csv, schemaName + relationTable.Name, column.FindColumnName(false, transliterationStrategy), column.SosiName);
-                    }
+                    AddRow(csv, schemaName + table.Name, column.FindColumnName(false, transliterationStrategy), column.SosiName);
                 }
             }
 
@@ -51,42 +48,28 @@ namespace Selberix.GISTools.Generators.GeoSOSIPro
 
         /// <summary>
         /// As the PostGIS generator lays them out: a single-valued basis element is a column of the
-        /// object type's table, a single-valued group is flattened into it with the group's name as
-        /// ancestor, and a multi-valued basis element gets the table "objecttype_attribute". A
-        /// multi-valued group keeps its datatype's own table, which the SOSI model does not name, and
-        /// is left out.
+        /// object type's table, and a single-valued group is flattened into it with the group's name
+        /// as ancestor. Multi-valued elements are left out: their values lie in relation tables whose
+        /// names and columns come from types the SOSI model does not name (a code list's column is
+        /// named after the code list, a group's table after its datatype).
         /// </summary>
-        private static void AddColumns(SqlModel model, Table table, string objectTypeName, List<AbstraktEgenskap> attributes, ColumnOriginData originData, TransliterationStrategy transliterationStrategy)
+        private static void AddColumns(Table table, List<AbstraktEgenskap> attributes, ColumnOriginData originData)
         {
-            foreach (var attribute in attributes)
+            foreach (var attribute in attributes.Where(attribute => attribute.Multiplisitet.EndsWith("..1]")))
             {
-                var singleValued = attribute.Multiplisitet.EndsWith("..1]");
                 if (attribute is Gruppeelement groupElement)
                 {
-                    if (!singleValued)
-                        continue;
                     var originDataForChildren = new ColumnOriginData(originData, new Ancestor(groupElement.UML_Navn));
                     for (var group = groupElement; group != null; group = group.Inkluder)
                     {
-                        AddColumns(model, table, objectTypeName, group.Egenskaper, originDataForChildren, transliterationStrategy);
+                        AddColumns(table, group.Egenskaper, originDataForChildren);
                     }
-                }
-                else if (singleValued)
-                {
-                    table.AddColumns(CreateColumn(attribute, originData));
                 }
                 else
                 {
-                    var relationTable = new Table(objectTypeName + "_" + attribute.UML_Navn, transliterationStrategy, TableType.OneToManyPrimitiveRelationTable);
-                    relationTable.AddColumns(CreateColumn(attribute, originData));
-                    model.AddTable(relationTable);
+                    table.AddColumns(new Column { OriginalAttributeName = attribute.UML_Navn, SosiName = attribute.SOSI_Navn, Origin = originData });
                 }
             }
-        }
-
-        private static Column CreateColumn(AbstraktEgenskap attribute, ColumnOriginData originData)
-        {
-            return new Column { OriginalAttributeName = attribute.UML_Navn, SosiName = attribute.SOSI_Navn, Origin = originData };
         }
 
         private static void AddRow(CsvExport csv, string table, string column, string sosiName)

@@ -122,7 +122,7 @@ namespace Selberix.Tests.Sosi
             var mapping = File.ReadAllLines(Path.Combine(directory, "postgis-sosi-mapping.csv"));
             Assert.Equal(new[] { "app.bygning,,Bygning", "app.bygning,navn,..NAVN", "app.bygning,bygningsnummer,..BYGGNR",
                 "app.bygning,hoyde,..HØYDE", "app.bygning,adresse_gatenavn,...GATE", "app.bygning,adresse_navn,...ADRESSENAVN",
-                "app.bygning,oppdateringsdato,..OPPDATERINGSDATO", "app.bygning_status,status,..STATUS", "app.bygningsgrense,,Bygningsgrense" },
+                "app.bygning,oppdateringsdato,..OPPDATERINGSDATO", "app.bygningsgrense,,Bygningsgrense" },
                 mapping.Skip(1));
             Assert.All(mapping.Skip(1).Where(row => !row.Contains(",,")), row => Assert.Contains(row.Substring(0, row.LastIndexOf(',')), postGis));
         }
