@@ -41,6 +41,7 @@ namespace Selberix.Tests.Sosi
   <package name='Sub'>
     <element name='Bygningsgrense' type='Class' stereotype='FeatureType' abstract='0'>
       <attribute name='grense' type='Kurve' lower='1' upper='1'/>
+      <attribute name='navn' type='CharacterString' lower='0' upper='1'><tag name='SOSI_navn' value='NAVN'/><tag name='SOSI_lengde' value='80'/></attribute>
     </element>
   </package>
 </package></package></model>";
@@ -78,9 +79,7 @@ namespace Selberix.Tests.Sosi
             var grense = objekttyper[1];
             Assert.Equal(new[] { "KURVE" }, grense.Geometrityper);
             Assert.Equal(new[] { "Bygning" }, grense.Avgrenser);
-            Assert.Empty(grense.Egenskaper);
             Assert.Null(grense.Inkluder);
-            Assert.Equal(new Basiselement { SOSI_Navn = "..NAVN" }, bygning.Egenskaper[0]);
 
             var kodeliste = Assert.Single(sosimodell.ByggSosiKodelister());
             Assert.Equal("Status", kodeliste.Navn);
@@ -109,7 +108,8 @@ namespace Selberix.Tests.Sosi
                 "...ADRESSE * $NONCOMPACT $CARMIN (0) $CARMAX (1)\n....GATE T40 $MAN $CARMIN (1) $CARMAX (1)\n" +
                 "....ADRESSENAVN T50 $CARMIN (0) $CARMAX (1)\n...STATUS H2 $CARMIN (0) $CARMAX ($N)\n" +
                 "...OPPDATERINGSDATO DATOTID $MAN $CARMIN (1) $CARMAX (1)\n", sosi);
-            Assert.Contains(".OBJDEF\n..OBJTYPE Bygningsgrense $GEOMETRY (KURVE)\n", sosi);
+            Assert.Contains(".OBJDEF\n..OBJTYPE Bygningsgrense $GEOMETRY (KURVE)\n...NAVN T80 $CARMIN (0) $CARMAX (1)\n", sosi);
+            Assert.Single(sosi.Split(new[] { ".DEF\n..NAVN T80\n" }, System.StringSplitOptions.None).Skip(1)); // basis elements are one by SOSI name
 
             var topology = File.ReadAllText(Path.Combine(directory, "topology-rules.xml")).Replace("\r\n", "\n");
             Assert.Contains("<TopologyRule ParentTopologyObjectType=\"Bygning\">\n      <TopoEntry ChildTopologyObjectType=\"Bygningsgrense\" Priority=\"1\" />", topology);
@@ -122,7 +122,7 @@ namespace Selberix.Tests.Sosi
             var mapping = File.ReadAllLines(Path.Combine(directory, "postgis-sosi-mapping.csv"));
             Assert.Equal(new[] { "app.bygning,,Bygning", "app.bygning,navn,..NAVN", "app.bygning,bygningsnummer,..BYGGNR",
                 "app.bygning,hoyde,..HØYDE", "app.bygning,adresse_gatenavn,...GATE", "app.bygning,adresse_navn,...ADRESSENAVN",
-                "app.bygning,oppdateringsdato,..OPPDATERINGSDATO", "app.bygningsgrense,,Bygningsgrense" },
+                "app.bygning,oppdateringsdato,..OPPDATERINGSDATO", "app.bygningsgrense,,Bygningsgrense", "app.bygningsgrense,navn,..NAVN" },
                 mapping.Skip(1));
             Assert.All(mapping.Skip(1).Where(row => !row.Contains(",,")), row => Assert.Contains(row.Substring(0, row.LastIndexOf(',')), postGis));
         }
