@@ -71,12 +71,17 @@ namespace Selberix.GISTools.Generators.Model
 
             var oneToManyRelationParser = new OneToManyRelationParser(_repository, _primaryKeySettings, _transliterationStrategy);
             var groupElementRelationParser = new GroupElementRelationParser(_repository, _primaryKeySettings, _transliterationStrategy);
-            var manyToManyRelationParser = new ManyToManyRelationParser(_repository, _primaryKeySettings, _transliterationStrategy);
             foreach (var elementTable in elementTables)
             {
                 oneToManyRelationParser.Parse(elementTable.Element, sqlModel).ForEach(elementTable.Table.AddRelation);
                 groupElementRelationParser.Parse(elementTable.Element).ForEach(elementTable.Table.AddRelation);
-                sqlModel.AddTables(manyToManyRelationParser.Parse(elementTable.Element, sqlModel));
+            }
+
+            // Abstract elements are parsed too, so an association between two of them links their subtypes.
+            var manyToManyRelationParser = new ManyToManyRelationParser(_repository, _primaryKeySettings, _transliterationStrategy);
+            foreach (var umlElement in sqlModel.GetUmlElements())
+            {
+                sqlModel.AddTables(manyToManyRelationParser.Parse(umlElement, sqlModel));
             }
 
             var oneToManyAttributeRelationParser = new OneToManyAttributeRelationParser(_repository, _primaryKeySettings, _transliterationStrategy);
