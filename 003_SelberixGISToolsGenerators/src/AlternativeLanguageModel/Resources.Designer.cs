@@ -24,6 +24,15 @@ namespace Selberix.GISTools.Generators.AlternativeLanguageModel {
             }
         }
         
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Error: {0} has no designation tag and keeps its name.
         /// </summary>
