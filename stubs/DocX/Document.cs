@@ -120,9 +120,7 @@ namespace Xceed.Document.NET
             {
                 // The grid is drawn with the table's own borders, so it does not hang on a style in the document.
                 _design = value;
-                TableProperties egenskaper = Xml.GetFirstChild<TableProperties>();
-                egenskaper.TableStyle = new TableStyle { Val = "TableGrid" };
-                egenskaper.TableBorders = new TableBorders(
+                Xml.GetFirstChild<TableProperties>().TableBorders = new TableBorders(
                     new TopBorder { Val = BorderValues.Single, Size = 4 },
                     new LeftBorder { Val = BorderValues.Single, Size = 4 },
                     new BottomBorder { Val = BorderValues.Single, Size = 4 },
