@@ -1,7 +1,7 @@
 // Stand-in for Xceed DocX's document class (Xceed.Words.NET.DocX), which the package registry does not serve.
 // Only the members GeneratorISO19131Dokumentasjon2 (003) and WordSOSIRealisering2Generator (001) call, written over
-// DocumentFormat.OpenXml: Load, FindAll, ReplaceText, InsertParagraph, InsertSectionPageBreak, AddImage, AddTable,
-// InsertTable, SaveAs, Dispose. The file is read into memory, so the loaded file (the template) is never changed.
+// DocumentFormat.OpenXml: Load, Paragraphs, FindAll, ReplaceText, InsertParagraph, InsertSectionPageBreak, AddImage,
+// AddTable, InsertTable, SaveAs, Dispose. The file is read into memory, so the loaded file (the template) is never changed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,13 +38,16 @@ namespace Xceed.Words.NET
             return new DocX(stream);
         }
 
+        /// <summary>Every paragraph of the body, those in tables too, in document order.</summary>
+        public List<Paragraph> Paragraphs => Body.Descendants<W.Paragraph>().Select(p => new Paragraph(p)).ToList();
+
         /// <summary>Start positions of every occurrence of text in the body's paragraphs, each paragraph read whole.</summary>
         public List<int> FindAll(string text)
         {
             var found = new List<int>();
-            foreach (W.Paragraph p in Body.Descendants<W.Paragraph>())
+            foreach (Paragraph p in Paragraphs)
             {
-                string innhold = string.Concat(p.Descendants<Text>().Select(t => t.Text));
+                string innhold = p.Text;
                 for (int i = innhold.IndexOf(text, StringComparison.Ordinal); i >= 0; i = innhold.IndexOf(text, i + text.Length, StringComparison.Ordinal))
                 {
                     found.Add(i);

@@ -72,6 +72,26 @@ namespace Xceed.Document.NET
             return this;
         }
 
+        /// <summary>The paragraph's text, all its runs together.</summary>
+        public string Text => string.Concat(Xml.Descendants<W.Text>().Select(t => t.Text));
+
+        public Paragraph InsertParagraphAfterSelf(string text)
+        {
+            var paragraph = new Paragraph(Xml.InsertAfterSelf(new W.Paragraph()));
+            return paragraph.Append(text);
+        }
+
+        public Table InsertTableAfterSelf(Table table)
+        {
+            Xml.InsertAfterSelf(table.Xml);
+            return table;
+        }
+
+        public void Remove(bool trackChanges)
+        {
+            Xml.Remove();
+        }
+
         public Paragraph AppendPicture(Picture picture)
         {
             _sisteRun = new Run(picture.Lag());
@@ -148,6 +168,12 @@ namespace Xceed.Document.NET
                     }
                 }
             }
+        }
+
+        public Paragraph InsertParagraphAfterSelf(string text)
+        {
+            var paragraph = new Paragraph(Xml.InsertAfterSelf(new W.Paragraph()));
+            return paragraph.Append(text);
         }
 
         /// <summary>Adds an empty row at the end of the table.</summary>
