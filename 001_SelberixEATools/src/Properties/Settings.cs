@@ -8,13 +8,15 @@ namespace Selberix.EA.Tools.Properties {
         public Settings() {
             // Mono saves a setting that still has its default value as an empty value, which reads back
             // as "" on the next start; giving each such setting its value before saving keeps the default.
-            this.SettingsSaving += (sender, e) => {
-                foreach (SettingsPropertyValue value in this.PropertyValues) {
-                    if (value.UsingDefaultValue) {
-                        this[value.Name] = value.PropertyValue;
+            if (Type.GetType("Mono.Runtime") != null) {
+                this.SettingsSaving += (sender, e) => {
+                    foreach (SettingsPropertyValue value in this.PropertyValues) {
+                        if (value.UsingDefaultValue) {
+                            this[value.Name] = value.PropertyValue;
+                        }
                     }
-                }
-            };
+                };
+            }
         }
         
         /// <summary>
