@@ -64,7 +64,7 @@ namespace Selberix.EA.Tools
         {
             // GML rules are left out here, so only the SOSI and GeoSOSIPro checks decide whether
             // generation continues.
-            var validatorSettings = new ValidatorSettings(checkGml: false, checkSosi: true, checkGeoSosiPro: true);
+            var validatorSettings = new ValidatorSettings(validateForGml: false, validateForSosi: true, validateForDatabase: true);
             var validator = new UMLValidator(_repository, validatorSettings);
             return validator.IsValid(_repository.GetTreeSelectedPackage());
         }

@@ -172,7 +172,7 @@ namespace Selberix.EA.Tools
         private bool ModelIsValid()
         {
             var allowSosiNames = chSOSI.Checked;
-            var validatorSettings = new ValidatorSettings(false, allowSosiNames);
+            var validatorSettings = new ValidatorSettings(false, allowSosiNames, true);
             var validator = new UMLValidator(_repository, validatorSettings);
             var package = this._repository.GetTreeSelectedPackage();
             return validator.IsValid(package);

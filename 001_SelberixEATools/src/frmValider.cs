@@ -40,8 +40,8 @@ namespace Selberix.EA.Tools
             var validateSosiRules = chSOSI.Checked;
             var validateGmlRules = chGML.Checked;
 
-            var validatorSettings = new ValidatorSettings(checkGml: validateGmlRules, checkSosi: validateSosiRules,
-                checkGeoSosiPro: false);
+            var validatorSettings = new ValidatorSettings(validateForGml: validateGmlRules, validateForSosi: validateSosiRules,
+                validateForDatabase: false);
             var validator = new UMLValidator(Repository, validatorSettings);
             // The returned flag is not used, and the message below reports only that validation
             // completed.

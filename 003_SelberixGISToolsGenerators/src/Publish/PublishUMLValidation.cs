@@ -7,7 +7,7 @@ namespace Selberix.GISTools.Generators.Publish
 {
     public class PublishUMLValidation
     {
-        public string Publish(EA.Repository repository, EA.Package valgtPakke)
+        public string Publish(global::EA.Repository repository, global::EA.Package valgtPakke)
         {
             // Validation runs with all three settings off, and the counts below are computed but
             // the returned link depends only on the package GUID.

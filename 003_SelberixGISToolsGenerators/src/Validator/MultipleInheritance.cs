@@ -31,7 +31,7 @@ namespace Selberix.GISTools.Generators.Validator
             _validatedConnectorsIDs = new List<int>();
         }
 
-        public override void RunValidation(EA.Element element)
+        public override void RunValidation(global::EA.Element element)
         {
             int generalizationCount = 0;
             foreach (Connector connector in element.Connectors)
