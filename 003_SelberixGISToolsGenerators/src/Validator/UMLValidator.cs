@@ -41,7 +41,11 @@ namespace Selberix.GISTools.Generators.Validator
 
         private void Validate(Package package, List<BaseValidator> validators, List<ValidationResult> results)
         {
-            validators.ForEach(v => results.AddRange(v.Validate(package.Element)));
+            // A model root has no element of its own.
+            if (package.Element != null)
+            {
+                validators.ForEach(v => results.AddRange(v.Validate(package.Element)));
+            }
             foreach (Element element in package.Elements)
             {
                 validators.ForEach(v => results.AddRange(v.Validate(element)));
