@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using EA;
 using System.IO;
-using UMLNoteFormater;
 using System.Windows.Forms;
-using Selberix.Talnorio.Supporting;
 using Attribute = EA.Attribute;
 using System.Net.Http;
 

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Data;
-using Selberix.Tools;
 using Selberix.EA.Tools.Properties;
 using Selberix.GISTools.Generators;
 using Selberix.GISTools.Generators.PostGIS;

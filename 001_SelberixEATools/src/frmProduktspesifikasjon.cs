@@ -1,4 +1,3 @@
-using Selberix.EA.Tools.db;
 using EA;
 using System;
 using System.Collections.Generic;
