@@ -6,14 +6,12 @@ namespace Selberix.EA.Tools.Properties {
     internal sealed partial class Settings {
         
         public Settings() {
-            // Mono saves a setting that still has its default value as an empty value, which reads back
-            // as "" on the next start; giving each such setting its value before saving keeps the default.
+            // Mono saves a setting that was never assigned as an empty value, which reads back as "" on the
+            // next start; assigning each setting the value it has before saving keeps the defaults.
             if (Type.GetType("Mono.Runtime") != null) {
                 this.SettingsSaving += (sender, e) => {
                     foreach (SettingsPropertyValue value in this.PropertyValues) {
-                        if (value.UsingDefaultValue) {
-                            this[value.Name] = value.PropertyValue;
-                        }
+                        this[value.Name] = value.PropertyValue;
                     }
                 };
             }
