@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Data;
-using Selberix.Tools;
 using Selberix.EA.Tools.Properties;
 using Selberix.GISTools.Generators;
 using Selberix.GISTools.Generators.PostGIS;
@@ -172,7 +171,7 @@ namespace Selberix.EA.Tools
         private bool ModelIsValid()
         {
             var allowSosiNames = chSOSI.Checked;
-            var validatorSettings = new ValidatorSettings(false, allowSosiNames);
+            var validatorSettings = new ValidatorSettings(false, allowSosiNames, true);
             var validator = new UMLValidator(_repository, validatorSettings);
             var package = this._repository.GetTreeSelectedPackage();
             return validator.IsValid(package);
