@@ -20,24 +20,9 @@ namespace Selberix.EA.Tools
             global::EA.Package package = _repository.GetTreeSelectedPackage();
 
             // Samme standardverdier og tagger som frmDeegree.SetRep.
-            string xmlns = "app";
-            string xsddoc = "";
-            string ns = "http://fix.no";
-            foreach (global::EA.TaggedValue tag in package.Element.TaggedValues)
-            {
-                switch (tag.Name.ToLower())
-                {
-                    case "xmlns":
-                        xmlns = tag.Value;
-                        break;
-                    case "targetnamespace":
-                        ns = tag.Value;
-                        break;
-                    case "xsddocument":
-                        xsddoc = tag.Value;
-                        break;
-                }
-            }
+            string xmlns = RepositoryUtil.GetTaggedValueFromElement(package.Element, "xmlns") ?? "app";
+            string xsddoc = RepositoryUtil.GetTaggedValueFromElement(package.Element, "xsdDocument") ?? "";
+            string ns = RepositoryUtil.GetTaggedValueFromElement(package.Element, "targetNamespace") ?? "http://fix.no";
 
             // Databasen er laget med transliterasjonen som frmPostGIS lagret.
             TransliterationStrategy transliterationStrategy;

@@ -31,18 +31,9 @@ namespace Selberix.EA.Tools
             try
             {
                 // Henter taggede verdier for navneromforkortelse og navnerom
-                foreach (TaggedValue tag in Repository.GetTreeSelectedPackage().Element.TaggedValues)
-                {
-                    switch (tag.Name.ToLower())
-                    {
-                        case "xmlns":
-                            xmlns = tag.Value;
-                            break;
-                        case "targetnamespace":
-                            ns = tag.Value;
-                            break;
-                    }
-                }
+                Element pakke = Repository.GetTreeSelectedPackage().Element;
+                xmlns = RepositoryUtil.GetTaggedValueFromElement(pakke, "xmlns") ?? xmlns;
+                ns = RepositoryUtil.GetTaggedValueFromElement(pakke, "targetNamespace") ?? ns;
             }
             catch (Exception ex)
             {

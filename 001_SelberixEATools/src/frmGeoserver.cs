@@ -40,21 +40,10 @@ namespace Selberix.EA.Tools
             try
             {
                 // Henter taggede verdier for navneromforkortelse og applikasjonsskjema
-                foreach (TaggedValue tag in Repository.GetTreeSelectedPackage().Element.TaggedValues)
-                {
-                    switch (tag.Name.ToLower())
-                    {
-                        case "xmlns":
-                            xmlns = tag.Value;
-                            break;
-                        case "targetnamespace":
-                            ns = tag.Value;
-                            break;
-                        case "xsddocument":
-                            xsddoc = tag.Value;
-                            break;
-                    }
-                }
+                Element pakke = Repository.GetTreeSelectedPackage().Element;
+                xmlns = RepositoryUtil.GetTaggedValueFromElement(pakke, "xmlns") ?? xmlns;
+                ns = RepositoryUtil.GetTaggedValueFromElement(pakke, "targetNamespace") ?? ns;
+                xsddoc = RepositoryUtil.GetTaggedValueFromElement(pakke, "xsdDocument") ?? xsddoc;
             }
             catch (Exception ex)
             {

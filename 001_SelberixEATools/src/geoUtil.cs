@@ -49,16 +49,7 @@ namespace Selberix.EA.Tools
         /// </summary>
         public static void SaveTaggedValueOnElement(Element element, string name, string value)
         {
-            foreach (TaggedValue tv in element.TaggedValues)
-            {
-                if (tv.Name == name)
-                {
-                    tv.Value = value;
-                    tv.Update();
-                    return;
-                }
-            }
-            SaveNewTaggedValueOnElement(element, name, value);
+            BaseGenerator.SaveTaggedValueOnElement(element, name, value);
         }
 
         public static void SaveTaggedValueOnAttribute(Attribute attribute, string name, string value)

@@ -67,7 +67,7 @@ namespace Selberix.EA.Tools
         /// <summary>
         /// Sets the value of the element's tag with this name, or adds the tag when it is missing.
         /// </summary>
-        protected void SaveTaggedValueOnElement(Element element, string taggedValueName, string value)
+        public static void SaveTaggedValueOnElement(Element element, string taggedValueName, string value)
         {
             foreach (TaggedValue taggedValue in element.TaggedValues)
             {
