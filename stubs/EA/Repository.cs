@@ -65,8 +65,10 @@ namespace EA
         public Attribute GetAttributeByGuid(string GUID) =>
             AttributeIndex.Values.FirstOrDefault(a => Same(a.AttributeGUID, GUID));
 
+        // The selection is handed out as a new object, as EA does: every collection of the model is read fresh.
         public Package GetTreeSelectedPackage()
         {
+            ReadFresh();
             switch (SelectedObject)
             {
                 case Package p: return p;
@@ -76,7 +78,21 @@ namespace EA
             }
         }
 
-        public dynamic GetTreeSelectedObject() => SelectedObject;
+        public dynamic GetTreeSelectedObject()
+        {
+            ReadFresh();
+            return SelectedObject;
+        }
+
+        private void ReadFresh()
+        {
+            var collections = PackageIndex.Values.SelectMany(p => new[] { p.Elements, p.Packages, p.Diagrams })
+                .Concat(ElementIndex.Values.SelectMany(e => new[] { e.Attributes, e.Connectors, e.TaggedValues, e.Constraints, e.Elements }))
+                .Concat(AttributeIndex.Values.Select(a => a.TaggedValues))
+                .Concat(ConnectorIndex.Values.SelectMany(c => new[] { c.TaggedValues, c.ClientEnd.TaggedValues, c.SupplierEnd.TaggedValues }))
+                .Concat(DiagramIndex.Values.Select(d => d.DiagramObjects));
+            foreach (var c in collections) c.Refresh();
+        }
         public Project GetProjectInterface() => project;
         public DocumentGenerator CreateDocumentGenerator() => new DocumentGenerator(this);
 
