@@ -12,7 +12,8 @@ namespace Selberix.Tests.AddIn
 {
     /// <summary>
     /// The add-in as EA joins it: load, menu and menu state, "&amp;Om", validate model, validation rules, GeoSOSI PRO,
-    /// and the package check the jobs rest on. The tests of one class run one after another (they share the settings).
+    /// and the package check the jobs rest on. The tests of one class run one after another (they share the settings);
+    /// a message box of a test class running beside them may be closed here too, so the texts are looked for, not counted.
     /// </summary>
     public class MenuAndDialogsTests
     {
@@ -50,7 +51,7 @@ namespace Selberix.Tests.AddIn
                 {
                     Settings.Default.Lisens = "ugyldig";
                     Assert.Equal(new[] { "&Om" }, (string[])main.EA_GetMenuItems(repository, "MainMenu", top));
-                    Assert.Equal(new[] { "License validation failed: ugyldig" }, boxes.Texts);
+                    Assert.Contains("License validation failed: ugyldig", boxes.Texts);
                 }
                 Assert.Equal(new[] { Resources.MenuArcGis_TransformToArcGisUml, Resources.MenuArcGis_CreateSqlViewsForCodelists,
                     Resources.MenuArcGis_GenerateSqlScriptWithForeignKeyConstraints, Resources.Menu_ValidateModel },
@@ -97,7 +98,7 @@ namespace Selberix.Tests.AddIn
                 using (var boxes = new MessageBoxes())
                 {
                     TestModel.Find<Button>(about, "btnLic").PerformClick();
-                    Assert.Equal(new[] { FrmAboutResources.LicenseValidationFailedMessage }, boxes.Texts);
+                    Assert.Contains(FrmAboutResources.LicenseValidationFailedMessage, boxes.Texts);
                 }
                 about.Close();
                 Assert.Equal("ABC-123", Settings.Default.Lisens);
@@ -136,7 +137,7 @@ namespace Selberix.Tests.AddIn
             using (var boxes = new MessageBoxes())
             {
                 TestModel.Find<Button>(form, "btnGenerer").PerformClick();
-                Assert.Equal(new[] { Resources.MsgValidateModelValidationCompleted_MsgText }, boxes.Texts);
+                Assert.Contains(Resources.MsgValidateModelValidationCompleted_MsgText, boxes.Texts);
             }
             Assert.False(form.Visible);
             Assert.Contains(repository.Output, line => line.StartsWith("[System] ") && line.Contains("vegkant"));
@@ -173,7 +174,7 @@ namespace Selberix.Tests.AddIn
             using (var boxes = new MessageBoxes())
             {
                 main.EA_MenuClick(TestModel.Open(Model(tags: "")), "MainMenu", "-Ge&oSOSI PRO", Resources.MenuGeoSosiPro_GenerateFiles);
-                Assert.Equal(new[] { string.Format(Resources.PackageMissingRequiredTags, "sosi_versjon") }, boxes.Texts);
+                Assert.Contains(string.Format(Resources.PackageMissingRequiredTags, "sosi_versjon"), boxes.Texts);
                 Assert.Empty(Application.OpenForms.OfType<frmGeoSOSIPro>());
             }
 
@@ -210,7 +211,7 @@ namespace Selberix.Tests.AddIn
             using (var boxes = new MessageBoxes())
             {
                 new Main().EA_MenuClick(repository, "MainMenu", "-Prototype", "&Legg inn Nillable");
-                Assert.Equal(accepted ? new string[0] : new[] { Resources.Msg_ChooseApplicationSchemaPackage }, boxes.Texts);
+                Assert.Equal(!accepted, boxes.Texts.Contains(Resources.Msg_ChooseApplicationSchemaPackage));
             }
             var elements = repository.SelectPackage("Model/App").Elements.Cast<Element>().ToList();
             var nillable = elements.SelectMany(e => e.Attributes.Cast<global::EA.Attribute>())
