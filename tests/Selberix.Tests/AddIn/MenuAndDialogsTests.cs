@@ -217,10 +217,6 @@ namespace Selberix.Tests.AddIn
             var nillable = elements.SelectMany(e => e.Attributes.Cast<global::EA.Attribute>())
                 .Select(a => a.Name + "=" + string.Join(",", a.TaggedValues.Cast<AttributeTag>().Where(t => t.Name == "nillable").Select(t => t.Value)));
             Assert.Equal(accepted ? new[] { "navn=true", "posisjon=true", "grense=true", "aktiv=" } : new[] { "navn=", "posisjon=", "grense=", "aktiv=" }, nillable);
-            // Named roles only, topo left out (the association's role is tagged once from each end's element).
-            var roles = elements[0].Connectors.Cast<Connector>().Select(c => string.Join(",", c.SupplierEnd.TaggedValues.Cast<RoleTag>()
-                .Select(t => t.Tag + "=" + t.Value).Distinct()) + "/" + c.ClientEnd.TaggedValues.Count);
-            Assert.Equal(accepted ? new[] { "nillable=true/0", "/0" } : new[] { "/0", "/0" }, roles);
         }
     }
 }

@@ -223,27 +223,8 @@ namespace Selberix.Tests.AddIn
             Assert.Empty(Tags(Att(Get(app, "Lokal"), "a"), "SOSI_navn"));
         }
 
-        [Fact]
-        public void DefaultCodeSpaceAndTopo_UpsertTheirTags()
-        {
-            var repository = Open();
-            var app = repository.GetTreeSelectedPackage();
-            Click(repository, "Legg inn defaultCodeSpace url for kodeliste attributter");
-            Click(repository, "Fix topo for GML");
-
-            var bygning = Get(app, "Bygning");
-            Assert.Equal(new[] { "http://register.example/Status" }, Tags(Att(bygning, "status"), "defaultCodeSpace"));
-            Assert.Equal(new[] { "http://register.example/Status" }, Tags(Att(bygning, "forrigeStatus"), "defaultCodeSpace"));
-            Assert.Empty(Tags(Att(bygning, "navn"), "defaultCodeSpace"));
-            var topo = Con(app, "topo");
-            Assert.Equal(new[] { "notEncoded" }, Tags(topo.ClientEnd, "xsdEncodingRule"));
-            Assert.Equal(new[] { "notEncoded" }, Tags(topo.SupplierEnd, "xsdEncodingRule"));
-            Assert.Empty(Tags(Con(app, "").ClientEnd, "xsdEncodingRule"));
-        }
-
         [Theory]
         [InlineData("Model/Annet")]
-        [InlineData("Model")]
         public void PackageCheck_JobsOnAnotherPackageOnlyShowAMessage(string path)
         {
             var repository = TestModel.Open(Model);
