@@ -38,36 +38,11 @@ namespace Selberix.Tests.Forms
   </package>
 </package></model>";
 
-        private static Repository Open()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            var file = Path.Combine(folder, "model.eap");
-            File.WriteAllText(file, Model);
-            var repository = new Repository();
-            repository.OpenFile(file);
-            return repository;
-        }
+        private static Repository Open() => TestModel.Open(Model);
 
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
+        private static T Find<T>(Form form, string name) where T : Control => TestModel.Find<T>(form, name);
 
-        /// <summary>
-        /// Mono here throws from Process.Start of a file or folder (the job's last step, after the files
-        /// are written); the tests let that pass, as OrderServiceTests do.
-        /// </summary>
-        private static void Click(Form form, string button)
-        {
-            try
-            {
-                Find<Button>(form, button).PerformClick();
-            }
-            catch (Win32Exception e) when (e.StackTrace.Contains("System.Diagnostics.Process.Start"))
-            {
-            }
-        }
+        private static void Click(Form form, string button) => TestModel.OpensResult(() => Find<Button>(form, button).PerformClick());
 
         [Fact]
         public void Geoserver_WritesMappingAndFeatureTypesIntoAFreshWorkspace()

@@ -67,21 +67,9 @@ namespace Selberix.Tests.OrderService
             return repository;
         }
 
-        private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+        private static T Find<T>(Form form, string name) where T : Control => TestModel.Find<T>(form, name);
 
-        /// <summary>
-        /// Runs a job that ends by opening its result with Process.Start, which Mono here cannot hand to a program.
-        /// </summary>
-        private static void OpensResult(Action job)
-        {
-            try
-            {
-                job();
-            }
-            catch (Win32Exception e) when (e.StackTrace.Contains("System.Diagnostics.Process.Start"))
-            {
-            }
-        }
+        private static void OpensResult(Action job) => TestModel.OpensResult(job);
 
         private static frmMetakatBestillinger Fetch(Repository repository, string ordreid)
         {

@@ -48,11 +48,7 @@ namespace Selberix.Tests.Sosi
 
         private static Repository OpenModel()
         {
-            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "sosi.xml");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, ModelXml.Replace('\'', '"'));
-            var repository = new Repository();
-            repository.OpenFile(path);
+            var repository = TestModel.Open(ModelXml.Replace('\'', '"'), "sosi.xml");
             repository.SelectPackage("Model/App");
             return repository;
         }

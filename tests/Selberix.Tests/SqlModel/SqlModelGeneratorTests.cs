@@ -59,16 +59,7 @@ namespace Selberix.Tests.SqlModel
   </package>
 </package></model>";
 
-        private static Repository Open(string model = Model)
-        {
-            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            var file = Path.Combine(folder, "model.eap");
-            File.WriteAllText(file, model);
-            var repository = new Repository();
-            repository.OpenFile(file);
-            return repository;
-        }
+        private static Repository Open(string model = Model) => TestModel.Open(model);
 
         private static GISTools.Generators.Model.SqlModel Generate(Repository repository, PrimaryKeySettings keySettings, TransliterationStrategy transliteration)
         {

@@ -16,14 +16,7 @@ namespace Selberix.Tests.Validator
         private const string AB = Cls + "'A'/>" + Cls + "'B'/>";
         private const string Gen = "<connector type='Generalization' direction='Source -&gt; Destination' ";
 
-        private static Repository Open(string packages)
-        {
-            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
-            File.WriteAllText(path, "<model><package name='Model'>" + packages + "</package></model>");
-            var repository = new Repository();
-            repository.OpenFile(path);
-            return repository;
-        }
+        private static Repository Open(string packages) => TestModel.Open("<model><package name='Model'>" + packages + "</package></model>");
 
         /// <summary>
         /// Runs one rule (one instance, as UMLValidator does) on package App and on each of its elements.
