@@ -41,7 +41,7 @@ namespace Selberix.EA.Tools
             // Starts as an empty specification so the document is still produced when the service
             // call fails or returns a non-success status. Every section then gets its empty
             // default text, or "Ikke relevant." where the value is checked.
-            Produktspesifikasjon produktspesifikasjon = new Produktspesifikasjon();
+            Produktspesifikasjon produktspesifikasjon = new Produktspesifikasjon { Leveranseformater = new System.Collections.Generic.List<Leveranseformat>() };
 
             //henter data fra tjeneste
             using (var client = new HttpClient())

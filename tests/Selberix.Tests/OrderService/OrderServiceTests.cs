@@ -124,10 +124,15 @@ namespace Selberix.Tests.OrderService
             Assert.Equal(0, package.Element.TaggedValues.Count);
         }
 
-        [Fact]
-        public void GenererDokumentasjon_WritesTheOrdersTextsToTheDocument()
+        /// <summary>
+        /// An order the service does not hold still gives the document, with the sections' empty texts.
+        /// </summary>
+        [Theory]
+        [InlineData("42", true)]
+        [InlineData("99", false)]
+        public void GenererDokumentasjon_WritesTheOrdersTextsToTheDocument(string ordreid, bool known)
         {
-            var repository = Open("<package name='Bygg' stereotype='applicationSchema'><tag name='Meta-OrdreId' value='42'/>"
+            var repository = Open("<package name='Bygg' stereotype='applicationSchema'><tag name='Meta-OrdreId' value='" + ordreid + "'/>"
                                   + "<element name='Bygning' type='Class' stereotype='featureType'/></package>");
 
             OpensResult(() => new Main().EA_MenuClick(repository, "MainMenu", "-Produktspesifikasjon", "Generer dokumentasjon..."));
@@ -135,8 +140,9 @@ namespace Selberix.Tests.OrderService
             using (var document = WordprocessingDocument.Open(Path.Combine(_folder, "dokumentasjon", "Bygg.docx"), false))
             {
                 var text = document.MainDocumentPart.Document.InnerText;
-                Assert.Contains("Innledning om bygg", text);
-                Assert.Contains("Produktspesifikasjon for bygg", text);
+                Assert.Equal(known, text.Contains("Innledning om bygg"));
+                Assert.Equal(known, text.Contains("Produktspesifikasjon for bygg"));
+                Assert.Contains("Bygning", text);
             }
         }
 
