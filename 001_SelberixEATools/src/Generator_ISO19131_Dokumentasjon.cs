@@ -22,7 +22,7 @@ namespace Selberix.EA.Tools
 
     /// <summary>
     /// Writes an ISO 19131-style product specification document for the selected package, using the
-    /// repository handed to the base Generator.
+    /// repository handed to the BaseGenerator.
     /// </summary>
     public class GeneratorISO19131Dokumentasjon : BaseGenerator
     {
