@@ -28,9 +28,14 @@ namespace EA
             Console.InputEncoding = Console.OutputEncoding = new UTF8Encoding(false);
             var start = Directory.GetCurrentDirectory();
             var addinPath = Path.GetFullPath(args[0]);
-            // The add-in's references to EA resolve to this program, as they do to the running EA.
+            // The add-in's references to EA resolve to this program, as they do to the running EA; its other
+            // references (whatever version they ask for) to the assemblies in its own folder.
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-                new AssemblyName(e.Name).Name == "EA" ? typeof(Host).Assembly : null;
+            {
+                var name = new AssemblyName(e.Name).Name;
+                var file = Path.Combine(Path.GetDirectoryName(addinPath), name + ".dll");
+                return name == "EA" ? typeof(Host).Assembly : File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             var type = Assembly.LoadFrom(addinPath).GetType("Selberix.EA.Tools.Main", true);
             Directory.SetCurrentDirectory(Path.GetDirectoryName(addinPath));
             dynamic addin = Activator.CreateInstance(type);
