@@ -5,7 +5,7 @@ namespace Selberix.GISTools.Generators.Validator
 {
     /// <summary>
     /// Warns about codelist classes that are flagged asDictionary=true for GML and whose "codelist"
-    /// tags pass the value check below.
+    /// tags fail the value check below.
     /// </summary>
     public class CodelistElementHasUri : BaseValidator
     {
@@ -30,7 +30,7 @@ namespace Selberix.GISTools.Generators.Validator
         {
             // All four conditions must hold, and && stops at the first false one, so no tags are
             // read for non-codelists or when GML validation is off.
-            if (IsCodelist(element) && ValidateForGml() && ValiderTag(element, "asDictionary", "true") && ValiderKodelisteFilReferanse(element))
+            if (IsCodelist(element) && ValidateForGml() && ValiderTag(element, "asDictionary", "true") && !ValiderKodelisteFilReferanse(element))
             {
                 var message = string.Format(MessageTemplate, element.Name);
                 AddWarning(message, element.ElementID);

@@ -99,8 +99,8 @@ namespace Selberix.Tests.Validator
         }
 
         [Theory]
-        [InlineData("CodelistElementHasUri", "<element type='Class' name='K' stereotype='codeList'><tag name='asDictionary' value='true'/><tag name='codeList' value='http://example.org/k'/></element></package>", 0, 1)]
-        [InlineData("CodelistElementHasUri", "<element type='Class' name='K' stereotype='codeList'><tag name='asDictionary' value='true'/><tag name='codeList' value=''/></element></package>", 0, 0)]
+        [InlineData("CodelistElementHasUri", "<element type='Class' name='K' stereotype='codeList'><tag name='asDictionary' value='true'/><tag name='codeList' value='http://example.org/k'/></element></package>", 0, 0)]
+        [InlineData("CodelistElementHasUri", "<element type='Class' name='K' stereotype='codeList'><tag name='asDictionary' value='true'/><tag name='codeList' value=''/></element></package>", 0, 1)]
         [InlineData("CodelistElementHasUri", "<element type='Class' name='K' stereotype='codeList'><tag name='asDictionary' value='True'/></element></package>", 0, 0)]
         [InlineData("CodelistvalueHasValidName", "<element type='Class' name='K' stereotype='codeList'><attribute name='a b'/><attribute name='x' default='1:2'/><attribute name='01'/></element></package>", 0, 2)]
         [InlineData("CodelistvalueHasValidName", "<element type='Class' name='K' stereotype='CodeList'><attribute name='a b' default='ab'/><attribute name='01'/></element></package>", 0, 0)]
