@@ -1,3 +1,4 @@
+using System;
 using Selberix.Kartverket.SOSI.Model;
 
 namespace Selberix.GISTools.Generators.GeoSOSIPro
@@ -5,13 +6,12 @@ namespace Selberix.GISTools.Generators.GeoSOSIPro
     public static class AbstraktEgenskapExtensions
     {
         /// <summary>
-        /// Reads single characters at fixed positions of the multiplicity string. With "[0..*]",
-        /// position 1 gives "0" and position 4 gives "*". A bound of two or more digits is cut to
-        /// its first digit.
+        /// Reads the bounds between "[", ".." and "]" of the multiplicity string. With "[0..*]",
+        /// the lower bound is "0" and the upper bound "*".
         /// </summary>
         public static string MultiplisitetLower(this AbstraktEgenskap attribute)
         {
-            return attribute.Multiplisitet[1].ToString();
+            return attribute.Multiplisitet.Trim('[', ']').Split(new[] { ".." }, StringSplitOptions.None)[0];
         }
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace Selberix.GISTools.Generators.GeoSOSIPro
         /// </summary>
         public static string MultiplisitetUpper(this AbstraktEgenskap attribute)
         {
-            string upperLimit = attribute.Multiplisitet[4].ToString();
+            string upperLimit = attribute.Multiplisitet.Trim('[', ']').Split(new[] { ".." }, StringSplitOptions.None)[1];
             return upperLimit == "*" ? "$N" : upperLimit;
         }
     }

@@ -178,7 +178,7 @@ namespace Selberix.Tests.AddIn
                 Assert.Empty(Application.OpenForms.OfType<frmGeoSOSIPro>());
             }
 
-            var repository = TestModel.Open(Model());
+            var repository = TestModel.Open(Model().Replace("<attribute name='grense'", "<attribute name='felt' type='Integer' lower='2' upper='12'/><attribute name='grense'"));
             main.EA_MenuClick(repository, "MainMenu", "-Ge&oSOSI PRO", Resources.MenuGeoSosiPro_GenerateFiles);
             var form = Application.OpenForms.OfType<frmGeoSOSIPro>().Single();
             TestModel.Find<CheckBox>(form, "checkBoxValidateModel").Checked = false;
@@ -192,7 +192,7 @@ namespace Selberix.Tests.AddIn
             var folder = Path.Combine(TestModel.Folder(repository), "geososipro_App");
             var sosi = File.ReadAllText(Path.Combine(folder, "sosi-v45-def.sosi"), Encoding.GetEncoding(1252)).Replace("\r\n", "\n");
             Assert.Contains(".OBJDEF\n..OBJTYPE Bygning $GEOMETRY (PUNKT)\n...NAVN T80 $CARMIN (0) $CARMAX (1)\n", sosi);
-            Assert.Contains("..OBJTYPE vegkant $GEOMETRY (KURVE)", sosi);
+            Assert.Contains("..OBJTYPE vegkant $GEOMETRY (KURVE)\n...felt H $MAN $CARMIN (2) $CARMAX (12)\n", sosi);
             Assert.Equal(new[] { "app.bygning,,Bygning", "app.bygning,navn,..NAVN", "app.vegkant,,vegkant" },
                 File.ReadAllLines(Path.Combine(folder, "postgis-sosi-mapping.csv")).Skip(1));
             Assert.Contains("<TopoEntry ChildTopologyObjectType=\"vegkant\"", File.ReadAllText(Path.Combine(folder, "topology-rules.xml")));
