@@ -94,51 +94,51 @@ namespace Selberix.EA.Tools
                     switch (epsg)
                     {
                         case "EPSG:4326":
-                            rs = @"GEOGCS[&quot;WGS 84&quot;,";
-                            rs = rs + @"   DATUM[&quot;WGS_1984&quot;,";
-                            rs = rs + @"   SPHEROID[&quot;WGS 84&quot;,6378137,298.257223563,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;7030&quot;]],";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;6326&quot;]],";
-                            rs = rs + @"   PRIMEM[&quot;Greenwich&quot;,0,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;8901&quot;]],";
-                            rs = rs + @"   UNIT[&quot;degree&quot;,0.01745329251994328,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;9122&quot;]],";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;4326&quot;]]";
+                            rs = @"GEOGCS[""WGS 84"",";
+                            rs = rs + @"   DATUM[""WGS_1984"",";
+                            rs = rs + @"   SPHEROID[""WGS 84"",6378137,298.257223563,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""7030""]],";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""6326""]],";
+                            rs = rs + @"   PRIMEM[""Greenwich"",0,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""8901""]],";
+                            rs = rs + @"   UNIT[""degree"",0.01745329251994328,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""9122""]],";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""4326""]]";
                             break;
                         case "EPSG:4258":
-                            rs = @"GEOGCS[&quot;ETRS89&quot;,";
-                            rs = rs + @"   DATUM[&quot;European_Terrestrial_Reference_System_1989&quot;,";
-                            rs = rs + @"   SPHEROID[&quot;GRS 1980&quot;,6378137,298.257222101,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;7019&quot;]],";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;6258&quot;]],";
-                            rs = rs + @"   PRIMEM[&quot;Greenwich&quot;,0,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;8901&quot;]],";
-                            rs = rs + @"   UNIT[&quot;degree&quot;,0.01745329251994328,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;9122&quot;]],";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;4258&quot;]]";
+                            rs = @"GEOGCS[""ETRS89"",";
+                            rs = rs + @"   DATUM[""European_Terrestrial_Reference_System_1989"",";
+                            rs = rs + @"   SPHEROID[""GRS 1980"",6378137,298.257222101,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""7019""]],";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""6258""]],";
+                            rs = rs + @"   PRIMEM[""Greenwich"",0,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""8901""]],";
+                            rs = rs + @"   UNIT[""degree"",0.01745329251994328,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""9122""]],";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""4258""]]";
                             break;
                         case "EPSG:25832":
-                            rs = @"PROJCS[&quot;ETRS89 / UTM zone 32N&quot;,";
-                            rs = rs + @"   GEOGCS[&quot;ETRS89&quot;,";
-                            rs = rs + @"   DATUM[&quot;European_Terrestrial_Reference_System_1989&quot;,";
-                            rs = rs + @"   SPHEROID[&quot;GRS 1980&quot;,6378137,298.257222101,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;7019&quot;]],";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;6258&quot;]],";
-                            rs = rs + @"   PRIMEM[&quot;Greenwich&quot;,0,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;8901&quot;]],";
-                            rs = rs + @"   UNIT[&quot;degree&quot;,0.01745329251994328,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;9122&quot;]],";
-                            rs = rs + @"   UNIT[&quot;metre&quot;,1,";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;9001&quot;]],";
-                            rs = rs + @"   PROJECTION[&quot;Transverse_Mercator&quot;],";
-                            rs = rs + @"   PARAMETER[&quot;latitude_of_origin&quot;,0],";
-                            rs = rs + @"   PARAMETER[&quot;central_meridian&quot;,9],";
-                            rs = rs + @"   PARAMETER[&quot;scale_factor&quot;,0.9996],";
-                            rs = rs + @"   PARAMETER[&quot;false_easting&quot;,500000],";
-                            rs = rs + @"   PARAMETER[&quot;false_northing&quot;,0],";
-                            rs = rs + @"   AUTHORITY[&quot;EPSG&quot;,&quot;25832&quot;],";
-                            rs = rs + @"   AXIS[&quot;Easting&quot;,EAST],";
-                            rs = rs + @"   AXIS[&quot;Northing&quot;,NORTH]]";
+                            rs = @"PROJCS[""ETRS89 / UTM zone 32N"",";
+                            rs = rs + @"   GEOGCS[""ETRS89"",";
+                            rs = rs + @"   DATUM[""European_Terrestrial_Reference_System_1989"",";
+                            rs = rs + @"   SPHEROID[""GRS 1980"",6378137,298.257222101,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""7019""]],";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""6258""]],";
+                            rs = rs + @"   PRIMEM[""Greenwich"",0,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""8901""]],";
+                            rs = rs + @"   UNIT[""degree"",0.01745329251994328,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""9122""]],";
+                            rs = rs + @"   UNIT[""metre"",1,";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""9001""]],";
+                            rs = rs + @"   PROJECTION[""Transverse_Mercator""],";
+                            rs = rs + @"   PARAMETER[""latitude_of_origin"",0],";
+                            rs = rs + @"   PARAMETER[""central_meridian"",9],";
+                            rs = rs + @"   PARAMETER[""scale_factor"",0.9996],";
+                            rs = rs + @"   PARAMETER[""false_easting"",500000],";
+                            rs = rs + @"   PARAMETER[""false_northing"",0],";
+                            rs = rs + @"   AUTHORITY[""EPSG"",""25832""],";
+                            rs = rs + @"   AXIS[""Easting"",EAST],";
+                            rs = rs + @"   AXIS[""Northing"",NORTH]]";
                             break;
                     }
 
@@ -858,14 +858,19 @@ namespace Selberix.EA.Tools
             }
             else
             {
-                uri = "strConcat('" + _geoserverUri + @"?service=WFS&amp;version=2.0.0&amp;request=GetFeature&amp;typename=" + xmlns + ":" + source.Name + @"&amp;featureid=" + gmlIdPrefix + geoUtil.Æøåfix(source.Name) + ".',objid)";
+                uri = "strConcat('" + _geoserverUri + @"?service=WFS&version=2.0.0&request=GetFeature&typename=" + xmlns + ":" + source.Name + @"&featureid=" + gmlIdPrefix + geoUtil.Æøåfix(source.Name) + ".',objid)";
             }
+
+            // The property is the far end's role (the end of source), the link the near end's,
+            // whichever end the class is.
+            var farEnd = connector.SupplierID == source.ElementID ? connector.SupplierEnd : connector.ClientEnd;
+            var nearEnd = connector.SupplierID == source.ElementID ? connector.ClientEnd : connector.SupplierEnd;
 
              XElement con = new XElement("AttributeMapping",
 
-                new XElement("targetAttribute", targetPrefiks + xmlns + ":" + Targetelement + @"/" + xmlns + ":" + connector.SupplierEnd.Role),
+                new XElement("targetAttribute", targetPrefiks + xmlns + ":" + Targetelement + @"/" + xmlns + ":" + farEnd.Role),
                 new XElement("sourceExpression",
-                new XElement("OCQL", geoUtil.Æøåfix(connector.ClientEnd.Role.ToLower()) + "fk"),
+                new XElement("OCQL", geoUtil.Æøåfix(nearEnd.Role.ToLower()) + "fk"),
                         new XElement("linkElement", xmlns + ":" + source.Name),
                         new XElement("linkField", "FEATURE_LINK")),
                 new XElement("isMultiple", "false"),
@@ -898,19 +903,24 @@ namespace Selberix.EA.Tools
             }
             else
             {
-                uri = "strConcat('" + _geoserverUri + @"?service=WFS&amp;version=2.0.0&amp;request=GetFeature&amp;typename=" + xmlns + ":" + source.Name + @"&amp;featureid=" + gmlIdPrefix + geoUtil.Æøåfix(source.Name) + ".',objid)";
+                uri = "strConcat('" + _geoserverUri + @"?service=WFS&version=2.0.0&request=GetFeature&typename=" + xmlns + ":" + source.Name + @"&featureid=" + gmlIdPrefix + geoUtil.Æøåfix(source.Name) + ".',objid)";
             }
 
+            // The property is the far end's role (the end of source), the link the near end's,
+            // whichever end the class is.
+            var farEnd = connector.SupplierID == source.ElementID ? connector.SupplierEnd : connector.ClientEnd;
+            var nearEnd = connector.SupplierID == source.ElementID ? connector.ClientEnd : connector.SupplierEnd;
+
             // For the many side, the own objid is matched against the linked type's attribute
-            // named after the supplier role, and isMultiple allows several linked features.
+            // named after the class's own role, and isMultiple allows several linked features.
             XElement con = new XElement("AttributeMapping",
 
-                new XElement("targetAttribute", targetPrefiks + xmlns + ":" + Targetelement + @"/" + xmlns + ":" + connector.ClientEnd.Role),
+                new XElement("targetAttribute", targetPrefiks + xmlns + ":" + Targetelement + @"/" + xmlns + ":" + farEnd.Role),
 
                 new XElement("sourceExpression",
                 new XElement("OCQL", "objid"),
                         new XElement("linkElement", xmlns + ":" + source.Name),
-                        new XElement("linkField", xmlns + ":" + connector.SupplierEnd.Role)),
+                        new XElement("linkField", xmlns + ":" + nearEnd.Role)),
                 new XElement("isMultiple", "true"),
                 new XElement("ClientProperty",
                 new XElement("name", "xlink:href"),

@@ -47,7 +47,10 @@ namespace Selberix.Tests.Forms
         [Fact]
         public void Geoserver_WritesMappingAndFeatureTypesIntoAFreshWorkspace()
         {
-            var repository = Open();
+            // Brukant is the client of a many-to-many association, mapped from both ends.
+            var repository = TestModel.Open(Model.Replace("<connector ", @"<element name='Veg' type='Class' stereotype='featureType'/><element name='Brukant' type='Class' stereotype='featureType'/>
+    <connector type='Association' direction='Bi-Directional' client='Brukant' supplier='Veg'><client role='kant' cardinality='0..*'/><supplier role='tilgrensendeVeg' cardinality='0..*'/></connector>
+    <connector "));
             var datastore = Path.Combine(Path.GetDirectoryName(repository.ConnectionString), "geoserver", "workspaces", "bygg", "byggDatastore");
             Directory.CreateDirectory(datastore);
             File.WriteAllText(Path.Combine(datastore, "gammel.xml"), "");
@@ -59,8 +62,9 @@ namespace Selberix.Tests.Forms
             Find<TextBox>(form, "txtDatabase").Text = "byggdb";
             Find<TextBox>(form, "txtSkjema").Text = "byggskjema";
             Find<TextBox>(form, "txtGmlIdPrefiks").Text = "no.bygg.";
+            Find<TextBox>(form, "txtGeoserverUri").Text = "http://example.org/wfs";
             var koordinatsystem = Find<ComboBox>(form, "cbKoordinatsystem");
-            koordinatsystem.SelectedValue = "25833";
+            koordinatsystem.SelectedValue = "25832";
             Assert.NotNull(koordinatsystem.SelectedItem);
             Click(form, "btnGenerer");
             form.Close();
@@ -72,7 +76,14 @@ namespace Selberix.Tests.Forms
             Assert.Contains("<value>127.0.0.1</value>", mapping);
             Assert.Contains("<schemaUri>http://example.org/bygg/bygg.xsd</schemaUri>", mapping);
             Assert.Contains("strConcat('no.bygg.Bygning.', objid)", mapping);
-            Assert.Equal("EPSG:25833", XDocument.Load(Path.Combine(datastore, "Bygning", "featuretype.xml")).Root.Element("srs").Value);
+            var featureType = XDocument.Load(Path.Combine(datastore, "Bygning", "featuretype.xml")).Root;
+            Assert.Equal("EPSG:25832", featureType.Element("srs").Value);
+            Assert.StartsWith("PROJCS[\"ETRS89 / UTM zone 32N\",", featureType.Element("latLonBoundingBox").Element("crs").Value);
+            var associations = XDocument.Load(Path.Combine(datastore, "byggFeatureType-mapping-file.xml")).Descendants("AttributeMapping")
+                .Where(m => m.Descendants("linkField").Any(l => l.Value != "FEATURE_LINK"))
+                .Select(m => m.Element("targetAttribute").Value + " " + m.Descendants("linkField").Single().Value + " " + m.Descendants("value").Last().Value);
+            Assert.Equal(new[] { "bygg:Veg/bygg:kant bygg:tilgrensendeVeg strConcat('http://example.org/wfs?service=WFS&version=2.0.0&request=GetFeature&typename=bygg:Brukant&featureid=no.bygg.Brukant.',objid)",
+                "bygg:Brukant/bygg:tilgrensendeVeg bygg:kant strConcat('http://example.org/wfs?service=WFS&version=2.0.0&request=GetFeature&typename=bygg:Veg&featureid=no.bygg.Veg.',objid)" }, associations);
             Assert.False(Directory.Exists(Path.Combine(datastore, "Objekt")));
             Assert.Contains(repository.Output, l => l.Contains("Geoserver mappingfiler skrevet til"));
         }
