@@ -33,7 +33,7 @@ namespace Selberix.EA.Tools
 
         private void GenererateIntegrityConstraintsSQLScript(Repository Repository)
         {
-            if (SjekkOmArcGISPakkeValgt(Repository))
+            if (SjekkOmArcGISPakkeValgt(Repository, true))
             {
                 var generator = new SQLDBIntegrityScriptGenerator(Repository);
                 var fil = generator.GenerateScriptFile(Repository.GetTreeSelectedPackage());
@@ -92,14 +92,16 @@ namespace Selberix.EA.Tools
         }
 
         /// <summary>
-        /// The ArcGIS transform makes a package with stereotype ArcGIS; any exception, such as
-        /// having no package selected, counts as "not selected".
+        /// The ArcGIS transform makes a package with stereotype ArcGIS, and in it the FeatureDataset
+        /// package that holds the feature classes; any exception, such as having no package
+        /// selected, counts as "not selected".
         /// </summary>
-        private bool SjekkOmArcGISPakkeValgt(Repository Repository)
+        private bool SjekkOmArcGISPakkeValgt(Repository Repository, bool featureDataset = false)
         {
             try
             {
-                return Repository.GetTreeSelectedPackage().Element.Stereotype == "ArcGIS";
+                var stereotype = Repository.GetTreeSelectedPackage().Element.Stereotype;
+                return stereotype == "ArcGIS" || (featureDataset && stereotype == "FeatureDataset");
             }
             catch (System.Exception)
             {

@@ -110,8 +110,8 @@ namespace Selberix.GISTools.Generators.AlternativeLanguageModel
                     eaObject.Locked = false;
                 }
 
-                // The name is the first run of letters, digits and spaces after a double quote in
-                // the tag value, and the language is the two letters after an '@'. For a value of
+                // The name is the text between the double quotes in the tag value, and the
+                // language is the two letters after an '@'. For a value of
                 // "Main Road"@en that gives Main Road and en.
                 var baseName = GetAlternativeNameFromDesignationTag(designationTag);
                 var alternativeLanguage = GetAlternativeLanguageFromDesignationTag(designationTag);
@@ -160,7 +160,7 @@ namespace Selberix.GISTools.Generators.AlternativeLanguageModel
 
         private static string GetAlternativeNameFromDesignationTag(dynamic designationTag)
         {
-            return new Regex(@"(?<=\" + '"' + @")[a-zA-Z0-9 ]+").Match(designationTag.Value).Value;
+            return new Regex(@"(?<=\" + '"' + @")[^""]+(?="")").Match(designationTag.Value).Value;
         }
 
         private static string GetAlternativeLanguageFromDesignationTag(dynamic designationTag)

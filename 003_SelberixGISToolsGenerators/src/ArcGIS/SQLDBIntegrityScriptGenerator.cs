@@ -114,13 +114,13 @@ namespace Selberix.GISTools.Generators.ArcGIS
                 }
             }
             // en til mange
-            else if (supplierCardinality.Contains("*"))
+            else if (supplierCardinality.Contains("*") && !clientCardinality.Contains("*"))
             {
                 primaryKeyElement = supplierElement;
                 foreignKeyElement = clientElement;
             }
             // mange til en
-            else if (clientCardinality.Contains("*"))
+            else if (clientCardinality.Contains("*") && !supplierCardinality.Contains("*"))
             {
                 primaryKeyElement = clientElement;
                 foreignKeyElement = supplierElement;

@@ -66,6 +66,15 @@ namespace Selberix.Tests.AddIn
     <tag name='OriginPrimaryKey' value='{A3}'/><tag name='OriginForeignKey' value='{A2}'/>
     <client cardinality='1'/><supplier cardinality='0..*'/>
   </connector>
+  <package name='Vegnett' stereotype='FeatureDataset'>
+    <element name='Veg' type='Class' stereotype='Polyline'><attribute name='OBJECTID' type='esriFieldTypeOID' guid='{A4}'/></element>
+    <element name='Kant' type='Class' stereotype='Polyline'><attribute name='VegFKID' type='esriFieldTypeInteger' guid='{A5}'/></element>
+    <element name='VegKant' type='Class' stereotype='RelationshipClass'><attribute name='KantFKID' type='esriFieldTypeInteger' guid='{A6}'/></element>
+    <connector type='Association' stereotype='RelationshipClass' client='Veg' supplier='Kant'>
+      <tag name='OriginPrimaryKey' value='{A4}'/><tag name='OriginForeignKey' value='{A5}'/><client cardinality='1'/><supplier cardinality='0..*'/></connector>
+    <connector type='Association' stereotype='RelationshipClass' client='Veg' supplier='Kant'>
+      <tag name='OriginPrimaryKey' value='{A4}'/><tag name='OriginForeignKey' value='{A6}'/><client cardinality='0..*'/><supplier cardinality='0..*'/></connector>
+  </package>
 </package>";
 
         [Fact]
@@ -81,6 +90,12 @@ namespace Selberix.Tests.AddIn
             Assert.Contains("CREATE UNIQUE INDEX IDX_adresseid ON Bygning(adresseid);", script);
             Assert.Contains("ALTER TABLE Adresse ADD CONSTRAINT FK_Adresse_Bygning FOREIGN KEY (adresseid) REFERENCES Bygning(adresseid);", script);
             Assert.Equal(2, repository.Output.Count(l => l.StartsWith("[System] SQL")));
+
+            // The FeatureDataset package holds the feature classes; its many-to-many relation has no key to script.
+            repository.SelectPackage("Model/Bygg/Vegnett");
+            Click(repository, Resources.MenuArcGis_GenerateSqlScriptWithForeignKeyConstraints);
+            var features = File.ReadAllLines(Directory.GetFiles(Path.Combine(_folder, "postgis"), "*Vegnett*").Single());
+            Assert.Equal(new[] { "ALTER TABLE Kant ADD CONSTRAINT FK_Kant_Veg FOREIGN KEY (VegFKID) REFERENCES Veg(OBJECTID);" }, features.Where(l => l.StartsWith("ALTER")));
         }
 
         [Fact]
@@ -88,7 +103,7 @@ namespace Selberix.Tests.AddIn
         {
             var repository = Open(@"<package name='Bygg' stereotype='applicationSchema'><tag name='designation' value='""Buildings""@en'/>
   <element name='Bygning' type='Class' stereotype='featureType'><tag name='designation' value='""Building""@en'/>
-    <attribute name='navn' type='CharacterString'><tag name='designation' value='""name""@en'/></attribute></element></package>");
+    <attribute name='navn' type='CharacterString'><tag name='designation' value='""Straße_navn""@en'/></attribute></element></package>");
 
             Click(repository, Resources.Menu_ExportModelAndApplyAlternativeLanguage);
 
@@ -98,7 +113,7 @@ namespace Selberix.Tests.AddIn
             var element = (Element)package.Elements.GetAt(0);
             Assert.Equal("Buildings", package.Name);
             Assert.Equal("Building", element.Name);
-            Assert.Equal("name", ((Attribute)element.Attributes.GetAt(0)).Name);
+            Assert.Equal("Straße_navn", ((Attribute)element.Attributes.GetAt(0)).Name);
         }
 
         private const string AppSchema = @"<package name='Bygg' stereotype='applicationSchema' guid='{P1}'>
