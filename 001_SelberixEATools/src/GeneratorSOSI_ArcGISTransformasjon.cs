@@ -2651,9 +2651,8 @@ namespace Selberix.EA.Tools
                 string fieldName = parentElement.Name;
                 if (_settings.UseRoleNameAsForeignKey)
                 {
-                    // The role name is taken from the source client end. After the swap, that role
-                    // sits on the new supplier end.
-                    string roleName = connector.ClientEnd.Role.Replace(" ", "_");
+                    // The role name is taken from the parent's end, here the source supplier end.
+                    string roleName = connector.SupplierEnd.Role.Replace(" ", "_");
                     if (!string.IsNullOrWhiteSpace(roleName))
                     {
                         fieldName = roleName;

@@ -298,8 +298,8 @@ namespace Selberix.EA.Tools
             global::Selberix.EA.Tools.Properties.Settings.Default.PostGISBruker = this.txtBruker.Text;
             global::Selberix.EA.Tools.Properties.Settings.Default.PostGISAllProjections = this.rdAllProjections.Checked;
             global::Selberix.EA.Tools.Properties.Settings.Default.PostGISAllVerticalSystems = this.rdAllVerticalSystems.Checked;
-            // With no coordinate system selected, null is stored.
-            global::Selberix.EA.Tools.Properties.Settings.Default.PostGISKoordinatsystem = (string)this.cbKoordinatsystem.SelectedValue;
+            // With no coordinate system selected, an empty value is stored.
+            global::Selberix.EA.Tools.Properties.Settings.Default.PostGISKoordinatsystem = (string)this.cbKoordinatsystem.SelectedValue ?? "";
             global::Selberix.EA.Tools.Properties.Settings.Default.PostGISAllowZValues = this.chAllowZValues.Checked;
             global::Selberix.EA.Tools.Properties.Settings.Default.PostGISUseGenericGeometryType = this.chUseGenericGeometryType.Checked;
             global::Selberix.EA.Tools.Properties.Settings.Default.PostGISPrimaryKey = (string) this.comboPrimaryKey.SelectedValue;

@@ -366,7 +366,7 @@ namespace Selberix.GISTools.Generators.Deegree
 
         private string GetMappingName(Column column)
         {
-            return column.FindColumnName(false, _transliterationStrategy);
+            return column.FindColumnName(_settings.UseSosiName, _transliterationStrategy);
         }
 
         private bool ColumnIsSameAsForeignKey(Column column, string foreignKeyFieldName)

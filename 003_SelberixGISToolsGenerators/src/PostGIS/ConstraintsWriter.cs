@@ -15,12 +15,14 @@ namespace Selberix.GISTools.Generators.PostGIS
     {
         private readonly string _schemaName;
         private bool _createConstraints;
+        private readonly bool _useSosiName;
         private TransliterationStrategy _transliterationStrategyOfNorwegianCharacters;
 
         public ConstraintsWriter(PostGISSettings settings)
         {
             _schemaName = settings.GetSchemaNameWithDot();
             _createConstraints = settings.CreateConstraints;
+            _useSosiName = settings.UseSosiName;
             _transliterationStrategyOfNorwegianCharacters = settings.TransliterationStrategyOfNorwegianCharacters;
         }
 
@@ -65,7 +67,7 @@ namespace Selberix.GISTools.Generators.PostGIS
         {
             var primaryKeyConstraint = (PrimaryKeyConstraint) constraint;
             builder.Append("PRIMARY KEY (");
-            AppendSequenceOfColumnNames(primaryKeyConstraint.GetKeyColumnNames(), builder);
+            AppendSequenceOfColumnNames(GetKeyColumnNames(primaryKeyConstraint), builder);
             builder.AppendLine("); ");
         }
 
@@ -73,7 +75,7 @@ namespace Selberix.GISTools.Generators.PostGIS
         {
             var foreignKeyConstraint = (ForeignKeyConstraint) constraint;
             builder.Append("FOREIGN KEY (");
-            AppendSequenceOfColumnNames(foreignKeyConstraint.GetKeyColumnNames(), builder);
+            AppendSequenceOfColumnNames(GetKeyColumnNames(foreignKeyConstraint), builder);
             builder.Append(") ");
 
             builder.Append("REFERENCES ");
@@ -85,7 +87,7 @@ namespace Selberix.GISTools.Generators.PostGIS
             if (foreignKeyConstraint.NamesReferencedColumns.Any())
             {
                 builder.Append("(");
-                AppendSequenceOfColumnNames(foreignKeyConstraint.NamesReferencedColumns, builder);
+                AppendSequenceOfColumnNames(foreignKeyConstraint.NamesReferencedColumns.Select(PrepareString).ToList(), builder);
                 builder.Append(")");
             }
 
@@ -107,12 +109,20 @@ namespace Selberix.GISTools.Generators.PostGIS
             var lastColumn = columnNames.Last();
             foreach (var columnName in columnNames)
             {
-                builder.Append(PrepareString(columnName));
+                builder.Append(columnName);
                 if (columnName != lastColumn)
                 {
                     builder.Append(", ");
                 }
             }
+        }
+
+        /// <summary>
+        /// The key columns are named as CREATE TABLE names them (TableWriter).
+        /// </summary>
+        private List<string> GetKeyColumnNames(Constraint constraint)
+        {
+            return constraint.KeyColumns.Select(c => c.FindColumnName(_useSosiName, _transliterationStrategyOfNorwegianCharacters)).ToList();
         }
 
         private string PrepareString(string name)

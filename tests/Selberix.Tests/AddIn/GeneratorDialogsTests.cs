@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using EA;
 using Selberix.EA.Tools;
+using Selberix.EA.Tools.Properties;
 using Xunit;
 using Attribute = EA.Attribute;
 
@@ -21,7 +22,7 @@ namespace Selberix.Tests.AddIn
     <element name='Bygning' type='Class' stereotype='featureType'>
       <attribute name='høyde' type='Real' lower='1' upper='1'><tag name='SOSI_navn' value='HØYDE'/></attribute>
       <attribute name='posisjon' type='Punkt' lower='1' upper='1'/>
-      <attribute name='status' type='Status' classifier='Status' lower='0' upper='1'/>
+      <attribute name='status' type='Status' classifier='Status' lower='0' upper='1'><tag name='SOSI_navn' value='BYGNSTAT'/></attribute>
     </element>
     <element name='Eier' type='Class' stereotype='featureType'>
       <attribute name='navn' type='CharacterString' lower='1' upper='1'><tag name='SOSI_navn' value='NAVN'/></attribute>
@@ -49,9 +50,13 @@ namespace Selberix.Tests.AddIn
         [Fact]
         public void ArcGis_TransformBuildsAnArcGisModelWithFeatureClassesDomainsAndRelationshipClasses()
         {
-            var repository = TestModel.Open(Model);
+            // Bygning holds the key to Veg at the supplier end: the reversed one-to-many.
+            var repository = TestModel.Open(Model.Replace("<connector ", @"<element name='Veg' type='Class' stereotype='featureType'/>
+    <connector type='Association' client='Bygning' supplier='Veg'><client role='bygning' cardinality='0..*'/><supplier role='adkomstveg' cardinality='0..1'/></connector>
+    <connector "));
             var form = Shown(new FrmArcGis(), repository);
             TestModel.Find<CheckBox>(form, "chValidateModel").Checked = false;
+            TestModel.Find<CheckBox>(form, "chkRollenavnSomFremmednokkel").Checked = true;
 
             TestModel.Find<Button>(form, "btnGenerer").PerformClick();
 
@@ -81,18 +86,30 @@ namespace Selberix.Tests.AddIn
 
             var eier = Get(arc, "Eier");
             Assert.Equal("ObjectClass", eier.Stereotype);
-            var relation = bygning.Connectors.Cast<Connector>().Single(c => c.Stereotype == "RelationshipClass");
-            Assert.Equal((bygning.ElementID, eier.ElementID), (relation.SupplierID, relation.ClientID));
+            var relation = bygning.Connectors.Cast<Connector>().Single(c => c.Stereotype == "RelationshipClass" && c.ClientID == eier.ElementID);
+            Assert.Equal(bygning.ElementID, relation.SupplierID);
             bygning.Attributes.Refresh();
-            Assert.Equal(((Attribute)bygning.Attributes.GetByName("EierFKID")).AttributeGUID, Tag(relation.TaggedValues, "OriginForeignKey"));
+            Assert.Equal(((Attribute)bygning.Attributes.GetByName("eierFKID")).AttributeGUID, Tag(relation.TaggedValues, "OriginForeignKey"));
+            Assert.NotNull(bygning.Attributes.GetByName("adkomstvegFKID"));
         }
 
         [Fact]
         public void PostGis_WritesTheScriptBesideTheModelWithTheChosenSridKeyTypeAndSchema()
         {
+            // As in a new session: no coordinate system chosen yet.
+            Settings.Default.PostGISKoordinatsystem = "";
             var repository = TestModel.Open(Model);
             var form = Shown(new frmPostGIS(), repository);
+            using (var boxes = new MessageBoxes())
+            {
+                TestModel.Find<Button>(form, "btnGenerer").PerformClick();
+                Assert.Contains(boxes.Texts, t => t.Contains(Resources.FormPostGISPleaseChooseCoordSys));
+            }
+            form.Close();
+
+            form = Shown(new frmPostGIS(), repository);
             TestModel.Find<ComboBox>(form, "cbKoordinatsystem").SelectedValue = "25833";
+            TestModel.Find<CheckBox>(form, "chSOSI").Checked = true;
             TestModel.Find<ComboBox>(form, "comboPrimaryKey").SelectedValue = "uuid";
             TestModel.Find<CheckBox>(form, "checkBoxEnableSchema").Checked = true;
             TestModel.Find<TextBox>(form, "txtDBSkjema").Text = "bygg";
@@ -106,6 +123,8 @@ namespace Selberix.Tests.AddIn
             Assert.Contains("posisjon geometry(Point, 25833)", sql);
             Assert.Contains("CREATE TABLE bygg.eier (" + System.Environment.NewLine + "objid uuid", sql);
             Assert.Contains("ALTER TABLE bygg.bygning ADD PRIMARY KEY (objid);", sql);
+            Assert.Contains("BYGNSTAT text", sql);
+            Assert.Contains("ALTER TABLE bygg.bygning ADD FOREIGN KEY (BYGNSTAT)", sql);
             Assert.Contains(repository.Output, line => line.Contains("PostGIS-database written to file: ") && line.EndsWith(Path.GetFileName(file)));
         }
 
@@ -118,6 +137,7 @@ namespace Selberix.Tests.AddIn
             TestModel.Find<ComboBox>(form, "cbKoordinatsystem").SelectedValue = "25833";
             TestModel.Find<TextBox>(form, "txtSkjema").Text = "bygg";
             TestModel.Find<TextBox>(form, "txtGmlIdPrefiks").Text = "b_";
+            TestModel.Find<CheckBox>(form, "chSOSI").Checked = true;
 
             TestModel.Find<Button>(form, "btnGenerer").PerformClick();
 
@@ -128,6 +148,7 @@ namespace Selberix.Tests.AddIn
             Assert.Equal(new[] { "app:Bygning", "app:Eier" }, features.Select(f => (string)f.Attribute("name")));
             Assert.Equal("bygg.bygning", (string)features[0].Attribute("table"));
             Assert.Equal("b_bygning.", (string)features[0].Element(dg + "FIDMapping").Attribute("prefix"));
+            Assert.Contains(features[0].Descendants(), e => (string)e.Attribute("mapping") == "HØYDE");
         }
 
         [Fact]
@@ -142,7 +163,7 @@ namespace Selberix.Tests.AddIn
             var rows = File.ReadAllLines(Path.Combine(TestModel.Folder(repository), "fme", "App.csv"));
             Assert.Equal("Type,Mapping type,Source feature,Source Attribute,Source Value,Destination feature,Destination Attribute,Destination value,Default value,Comments", rows[0]);
             Assert.Equal(new[] { "1,Feature,Bygning,,,Bygning,,,,", "4,Attribute,,HØYDE,,,hoeyde,,default,", "4,Attribute,,,,,posisjon,,default,",
-                "4,Attribute,,,,,status,,default,", "1,Feature,Eier,,,Eier,,,,", "4,Attribute,,NAVN,,,navn,,default," }, rows.Skip(1));
+                "4,Attribute,,BYGNSTAT,,,status,,default,", "1,Feature,Eier,,,Eier,,,,", "4,Attribute,,NAVN,,,navn,,default," }, rows.Skip(1));
         }
 
         [Fact]
