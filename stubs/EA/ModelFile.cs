@@ -1,6 +1,6 @@
 // Stands in for Enterprise Architect (EA): its model file (.eap) and XMI package files, both as one plain XML format:
 // <model> holding <package> (model roots; in an exported file the exported package), packages holding <tag>,
-// <element>, <package>, <connector>, <diagram>; see RULES.md. IDs are given at load, GUIDs kept or made;
+// <element>, <package>, <connector>, <diagram>. IDs are given at load, GUIDs kept or made;
 // references (attribute classifier, connector ends, diagram objects) by element name or GUID.
 using System;
 using System.Collections.Generic;
