@@ -861,10 +861,7 @@ namespace Selberix.EA.Tools
                 uri = "strConcat('" + _geoserverUri + @"?service=WFS&version=2.0.0&request=GetFeature&typename=" + xmlns + ":" + source.Name + @"&featureid=" + gmlIdPrefix + geoUtil.Æøåfix(source.Name) + ".',objid)";
             }
 
-            // The property is the far end's role (the end of source), the link the near end's,
-            // whichever end the class is.
-            var farEnd = connector.SupplierID == source.ElementID ? connector.SupplierEnd : connector.ClientEnd;
-            var nearEnd = connector.SupplierID == source.ElementID ? connector.ClientEnd : connector.SupplierEnd;
+            var (farEnd, nearEnd) = FinnEnder(connector, source);
 
              XElement con = new XElement("AttributeMapping",
 
@@ -906,10 +903,7 @@ namespace Selberix.EA.Tools
                 uri = "strConcat('" + _geoserverUri + @"?service=WFS&version=2.0.0&request=GetFeature&typename=" + xmlns + ":" + source.Name + @"&featureid=" + gmlIdPrefix + geoUtil.Æøåfix(source.Name) + ".',objid)";
             }
 
-            // The property is the far end's role (the end of source), the link the near end's,
-            // whichever end the class is.
-            var farEnd = connector.SupplierID == source.ElementID ? connector.SupplierEnd : connector.ClientEnd;
-            var nearEnd = connector.SupplierID == source.ElementID ? connector.ClientEnd : connector.SupplierEnd;
+            var (farEnd, nearEnd) = FinnEnder(connector, source);
 
             // For the many side, the own objid is matched against the linked type's attribute
             // named after the class's own role, and isMultiple allows several linked features.
@@ -928,6 +922,17 @@ namespace Selberix.EA.Tools
                 ));
 
             attributeMappings.Add(con);
+        }
+
+        /// <summary>
+        /// The far end is the end of source, the near end the mapped class's own, whichever end the
+        /// class is: the property is the far end's role, the link the near end's.
+        /// </summary>
+        private static (global::EA.ConnectorEnd, global::EA.ConnectorEnd) FinnEnder(global::EA.Connector connector, global::EA.Element source)
+        {
+            return connector.SupplierID == source.ElementID
+                ? (connector.SupplierEnd, connector.ClientEnd)
+                : (connector.ClientEnd, connector.SupplierEnd);
         }
 
         private object[] SetupNamespaces()
