@@ -143,8 +143,9 @@ namespace Selberix.EA.Tools
 
             };
 
-            var umlTilArcGisTransformasjon = new GeneratorSOSI_ArcGISTransformasjon(generatorSettings, _repository, _worker);
-            umlTilArcGisTransformasjon.TransformerGMLUML_ArcGISUML();
+            // The transformation runs on the worker; reporting 100 enables Generate again.
+            btnGenerer.Enabled = false;
+            _worker.RunWorkerAsync(new object[] { generatorSettings });
         }
 
         private void btnLukk_Click(object sender, EventArgs e)

@@ -612,7 +612,7 @@ namespace Selberix.EA.Tools
 
                     XElement target = new XElement("AttributeMapping",
                         new XElement("targetAttribute", targetPrefiks + xmlns + ":" + Targetelement + @"/" + xmlns + ":" + a.Name),
-                        new XElement("targetAttributeNode", "gml:MultipointType"),
+                        new XElement("targetAttributeNode", "gml:MultiPointType"),
                       new XElement("idExpression",
                       new XElement("OCQL", "strConcat('" + gmlIdPrefix + Targetelement + ".GEOM.', objid)")),
                         new XElement("sourceExpression",

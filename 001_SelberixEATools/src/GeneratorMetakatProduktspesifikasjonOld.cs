@@ -53,7 +53,9 @@ namespace Selberix.EA.Tools
 
             foreach (Connector con in elm.Connectors)
             {
-                if (con.MetaType == "Generalization" && con.SupplierID == elm2.ElementID && con.ClientID == elm.ElementID)
+                // The link points at the package copy of the supertype, which is found by name, as
+                // everywhere here.
+                if (con.MetaType == "Generalization" && con.ClientID == elm.ElementID && _repository.GetElementByID(con.SupplierID).Name == elm2.Name)
                 {
                     finnes = true;
                 }
@@ -274,10 +276,11 @@ namespace Selberix.EA.Tools
 
                 if (con.MetaType == "Association" || con.MetaType == "Aggregation")
                 {
-                    // Only connectors whose client end names an element already present in the
+                    // Only connectors whose other end names an element already present in the
                     // package are recreated. Links to classes not yet copied are dropped, not
                     // deferred.
-                    Element e2 = _repository.GetElementByID(con.ClientID);
+                    bool erKlient = con.ClientID == e.ElementID;
+                    Element e2 = _repository.GetElementByID(erKlient ? con.SupplierID : con.ClientID);
 
 
                     int id = FinnesObjektIPakke(e2.Name, valgtPakke);
@@ -285,10 +288,10 @@ namespace Selberix.EA.Tools
                     {
                         Connector conn = e1.Connectors.AddNew(con.Name, con.Type);
                         conn.MetaType = con.MetaType;
-                        // The copy is always made the supplier and the found element the client,
-                        // whatever roles the original connector had.
-                        conn.SupplierID = e1.ElementID;
-                        conn.ClientID = id;
+                        // The copy takes the original's end, so the roles copied below stay at
+                        // their ends.
+                        conn.SupplierID = erKlient ? id : e1.ElementID;
+                        conn.ClientID = erKlient ? e1.ElementID : id;
                         conn.Stereotype = con.Stereotype;
                         // The first Update creates the connector so its ends exist before the end
                         // properties are set. A second Update is then needed to store them.

@@ -791,6 +791,8 @@ namespace Selberix.EA.Tools
         private void GenererTaggedValue(Repository Repository, string tag, string value, bool onAttribute, bool onRoles)
         {
             var valgtPakke = Repository.GetTreeSelectedPackage();
+            // An association between two classes of the package is reached from both ends.
+            var behandletRelasjoner = new List<int>();
             if (SjekkOmPakkeValgt(Repository))
             {
                 if(onAttribute == true)
@@ -812,7 +814,8 @@ namespace Selberix.EA.Tools
                             
                             //--assosiasjonsroller
                             foreach (Connector con in el.Connectors) {
-                                if (con.MetaType == "Association" || con.MetaType == "Aggregation") {
+                                if ((con.MetaType == "Association" || con.MetaType == "Aggregation") && !behandletRelasjoner.Contains(con.ConnectorID)) {
+                                    behandletRelasjoner.Add(con.ConnectorID);
                                     if (con.Stereotype.ToLower() != "topo") {
                                         if (con.SupplierEnd.Role.Length > 0) {
                                             var tv = con.SupplierEnd.TaggedValues.AddNew(tag, "");
@@ -1231,6 +1234,8 @@ namespace Selberix.EA.Tools
         {
             nyen.Stereotype = e.Stereotype;
             nyen.Notes = e.Notes;
+            // Saved first, so the element has its ID before tags and attributes are added.
+            nyen.Update();
             // Meta-CopyFrom and Meta-CopyFromName record the source element's GUID and name, so a
             // copy can be traced back to its source.
             TaggedValue tag1 = nyen.TaggedValues.AddNew("Meta-CopyFrom", "");

@@ -169,11 +169,20 @@ namespace Selberix.EA.Tools
                     if (element.Name != nyttElement.Name)
                     {
                         var genElement = KopierElementMedArv(pk, element);
-                        global::EA.Connector con = nyttElement.Connectors.AddNew("", "Generalization");
+                        // A reused copy may already inherit from this parent.
+                        var finnes = false;
+                        foreach (global::EA.Connector c in nyttElement.Connectors)
+                        {
+                            finnes |= c.MetaType == "Generalization" && c.ClientID == nyttElement.ElementID && c.SupplierID == genElement.ElementID;
+                        }
+                        if (!finnes)
+                        {
+                            global::EA.Connector con = nyttElement.Connectors.AddNew("", "Generalization");
 
-                        con.SupplierID = genElement.ElementID;
-                        con.ClientID = nyttElement.ElementID;
-                        con.Update();
+                            con.SupplierID = genElement.ElementID;
+                            con.ClientID = nyttElement.ElementID;
+                            con.Update();
+                        }
                     }
                 }
             }

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using EA;
@@ -58,7 +60,11 @@ namespace Selberix.Tests.AddIn
             TestModel.Find<CheckBox>(form, "chValidateModel").Checked = false;
             TestModel.Find<CheckBox>(form, "chkRollenavnSomFremmednokkel").Checked = true;
 
-            TestModel.Find<Button>(form, "btnGenerer").PerformClick();
+            var generer = TestModel.Find<Button>(form, "btnGenerer");
+            generer.PerformClick();
+            // The transform runs on the form's worker; its report of 100 enables Generate again.
+            Assert.False(generer.Enabled);
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return generer.Enabled; }, 60000));
 
             Assert.Empty(repository.Output.Where(l => l.Contains("Warning") || l.Contains("FEIL") || l.Contains("xception") || l.Contains("ERROR")));
             repository.Models.Refresh();
@@ -171,6 +177,7 @@ namespace Selberix.Tests.AddIn
         {
             var repository = TestModel.Open(@"<model><package name='Model'>
   <package name='Spek' stereotype='applicationSchema'/>
+  <package name='Eldre' stereotype='applicationSchema'/>
   <package name='Sertifisert' guid='{BBD01CE3-EB57-41b8-830D-D24571CC9A46}'>
     <package name='Bygg'>
       <element name='Objekt' type='Class' stereotype='featureType' abstract='1'><attribute name='id' type='Integer'/></element>
@@ -180,7 +187,9 @@ namespace Selberix.Tests.AddIn
         <attribute name='posisjon' type='Punkt'/>
       </element>
       <element name='Status' type='Class' stereotype='codeList'><attribute name='aktiv'/></element>
+      <element name='Veg' type='Class' stereotype='featureType'/>
       <connector type='Generalization' client='Bygning' supplier='Objekt'/>
+      <connector type='Association' client='Bygning' supplier='Veg'><client role='bygning'/><supplier role='veg'/></connector>
       <package name='Utkast' stereotype='underArbeid'><element name='Skisse' type='Class' stereotype='featureType'/></package>
     </package>
   </package>
@@ -188,9 +197,11 @@ namespace Selberix.Tests.AddIn
             var form = Shown(new frmProduktspesifikasjon(), repository);
             var kandidater = TestModel.Find<ListBox>(form, "lbObjekter");
             TestModel.Find<ListBox>(form, "lbFagomraader").SelectedIndex = 0;
-            Assert.Equal(new[] { "Bygning" }, kandidater.Items.Cast<Element>().Select(e => e.Name));
+            Assert.Equal(new[] { "Bygning", "Veg" }, kandidater.Items.Cast<Element>().Select(e => e.Name));
             kandidater.SelectedIndex = 0;
             Assert.Equal("Et bygg", TestModel.Find<TextBox>(form, "txtInfo").Text);
+            // Added twice: the second copy reuses the first and its generalization.
+            TestModel.Find<Button>(form, "btnAdd").PerformClick();
             TestModel.Find<Button>(form, "btnAdd").PerformClick();
 
             TestModel.Find<Button>(form, "btnLag").PerformClick();
@@ -208,6 +219,13 @@ namespace Selberix.Tests.AddIn
             var status = (Attribute)bygning.Attributes.GetByName("status");
             Assert.Equal(Get(spek, "Status").ElementID, status.ClassifierID);
             Assert.Equal("STATUS", Tag(status.TaggedValues, "SOSI_navn"));
+
+            // The older catalogue copy: Bygning, the client end of the association, comes after Veg, and twice.
+            var eldre = (Package)((Package)repository.Models.GetAt(0)).Packages.GetByName("Eldre");
+            new GeneratorMetakatProduktspesifikasjonOld(repository).OpprettProduktspesifikasjon(new List<Element> { Get(bygg, "Veg"), Get(bygg, "Bygning"), Get(bygg, "Bygning") }, eldre);
+            var kopi = repository.GetElementByID(Get(eldre, "Bygning").ElementID);
+            Assert.Equal(new[] { "Association Veg bygning-veg", "Generalization Objekt -" }, kopi.Connectors.Cast<Connector>().Where(c => c.ClientID == kopi.ElementID)
+                .Select(c => c.Type + " " + repository.GetElementByID(c.SupplierID).Name + " " + c.ClientEnd.Role + "-" + c.SupplierEnd.Role));
         }
     }
 }

@@ -191,17 +191,17 @@ namespace Selberix.Tests.AddIn
             var app = repository.GetTreeSelectedPackage();
             Click(repository, "&Legg inn Nillable");
             var association = Con(app, "");
-            var roleTags = Tags(association.SupplierEnd, "nillable").Count;
             Assert.Equal(new[] { "true" }, Tags(Att(Get(app, "Veg"), "høyde"), "nillable"));
             Assert.Equal(new[] { "true" }, Tags(Att(Get(app, "Bygning"), "adresse"), "nillable"));
             Assert.Empty(Tags(Att(Get(app, "Lokal"), "a"), "nillable"));
-            Assert.All(Tags(association.SupplierEnd, "nillable").Concat(Tags(association.ClientEnd, "nillable")), v => Assert.Equal("true", v));
-            Assert.NotEqual(0, roleTags);
+            // Once each, though the association is reached from both of its classes.
+            Assert.Equal(new[] { "true" }, Tags(association.SupplierEnd, "nillable"));
+            Assert.Equal(new[] { "true" }, Tags(association.ClientEnd, "nillable"));
             Assert.Empty(Tags(Con(app, "topo").ClientEnd, "nillable").Concat(Tags(Con(app, "topo").SupplierEnd, "nillable")));
 
             Click(repository, "&Legg inn Nillable");
             Assert.Equal(new[] { "true", "true" }, Tags(Att(Get(app, "Veg"), "høyde"), "nillable"));
-            Assert.Equal(2 * roleTags, Tags(association.SupplierEnd, "nillable").Count);
+            Assert.Equal(new[] { "true", "true" }, Tags(association.SupplierEnd, "nillable"));
         }
 
         [Fact]

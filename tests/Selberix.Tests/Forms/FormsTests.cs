@@ -48,7 +48,8 @@ namespace Selberix.Tests.Forms
         public void Geoserver_WritesMappingAndFeatureTypesIntoAFreshWorkspace()
         {
             // Brukant is the client of a many-to-many association, mapped from both ends.
-            var repository = TestModel.Open(Model.Replace("<connector ", @"<element name='Veg' type='Class' stereotype='featureType'/><element name='Brukant' type='Class' stereotype='featureType'/>
+            var repository = TestModel.Open(Model.Replace("<attribute name='etasjer'", "<attribute name='punkter' type='Sverm' lower='0' upper='1'/><attribute name='etasjer'")
+                .Replace("<connector ", @"<element name='Veg' type='Class' stereotype='featureType'/><element name='Brukant' type='Class' stereotype='featureType'/>
     <connector type='Association' direction='Bi-Directional' client='Brukant' supplier='Veg'><client role='kant' cardinality='0..*'/><supplier role='tilgrensendeVeg' cardinality='0..*'/></connector>
     <connector "));
             var datastore = Path.Combine(Path.GetDirectoryName(repository.ConnectionString), "geoserver", "workspaces", "bygg", "byggDatastore");
@@ -76,6 +77,8 @@ namespace Selberix.Tests.Forms
             Assert.Contains("<value>127.0.0.1</value>", mapping);
             Assert.Contains("<schemaUri>http://example.org/bygg/bygg.xsd</schemaUri>", mapping);
             Assert.Contains("strConcat('no.bygg.Bygning.', objid)", mapping);
+            Assert.Equal("gml:MultiPointType", XDocument.Parse(mapping).Descendants("AttributeMapping")
+                .Single(m => m.Element("targetAttribute").Value == "bygg:Bygning/bygg:punkter").Element("targetAttributeNode").Value);
             var featureType = XDocument.Load(Path.Combine(datastore, "Bygning", "featuretype.xml")).Root;
             Assert.Equal("EPSG:25832", featureType.Element("srs").Value);
             Assert.StartsWith("PROJCS[\"ETRS89 / UTM zone 32N\",", featureType.Element("latLonBoundingBox").Element("crs").Value);
