@@ -153,8 +153,8 @@ namespace Selberix.EA.Tools
                                     Element elm = Repository.GetElementByID(attr.ClassifierID);
 
                                     // A classifier that already lives in the target package is
-                                    // left as it is. In that case classifier stays 0 and the
-                                    // attribute's ClassifierID is set to 0.
+                                    // left as it is, and the attribute keeps pointing at it.
+                                    classifier = elm.ElementID;
                                     if (valgtPakke.PackageID != elm.PackageID)
                                     {
 

@@ -193,7 +193,7 @@ namespace Selberix.EA.Tools
                 // The Tag must hold a numeric element ID. Any other text throws here.
                 Element umlElement = _repository.GetElementByID(int.Parse(arcElement.Tag));
                 // Finn først alle relasjoner på de ulike elementene - deres også hvis supertypene har relasjoner - og lager deretter connectors etter hvert.
-                LeggTilAttributterFraKildeRelasjoner(umlElement, arcElement);
+                LeggTilAttributterFraKildeRelasjoner(arcElement, umlElement);
 
                 BehandleRelasjoner(umlElement, arcElement);
             }

@@ -39,33 +39,40 @@ namespace Selberix.EA.Tools
                     Directory.CreateDirectory(folderPath2);
                 }
 
-                // Keeps the tool's own dialogs from interrupting the export and import.
+                // Keeps the tool's own dialogs from interrupting the export.
                 _repository.SuppressEADialogs = true;
                 _repository.GetProjectInterface().ExportPackageXMI(package.PackageGUID, EnumXMIType.xmiEADefault, 1, 0, 0, 0, folderPath);
+                _repository.SuppressEADialogs = false;
 
                 // Create a file to write to.
-                Stream myStream = this.GetType().Assembly.GetManifestResourceStream("Selberix.EA.Tools.mal.eap");
+                using (Stream myStream = this.GetType().Assembly.GetManifestResourceStream("Selberix.EA.Tools.mal.eap"))
                 // File.Create overwrites an earlier output of the same name, so running again on
                 // one package replaces its copy.
-                FileStream fileStream = File.Create(malPakkenavn);
-                myStream.CopyTo(fileStream);
-                // The file must be closed before the second repository opens it.
-                fileStream.Close();
+                using (FileStream fileStream = File.Create(malPakkenavn))
+                {
+                    // The file is closed before the second repository opens it.
+                    myStream.CopyTo(fileStream);
+                }
 
                 Repository newRepository = new Repository();
                 newRepository.OpenFile(malPakkenavn);
+                try
+                {
+                    //Importer 'tema'-pakken inn i den nye malen
+                    newRepository.GetProjectInterface().ImportPackageXMI("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}", folderPath, 1, 1);
 
-                //Importer 'tema'-pakken inn i den nye malen
-                newRepository.GetProjectInterface().ImportPackageXMI("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}", folderPath, 1, 1);
+                    // The template is expected to hold a package with this GUID; the import above
+                    // targets the same GUID, so the two must match.
+                    Package temaInEAFile = newRepository.GetPackageByGuid("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}");
 
-                // The template is expected to hold a package with this GUID; the import above
-                // targets the same GUID, so the two must match.
-                Package temaInEAFile = newRepository.GetPackageByGuid("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}");
-
-                ConvertClasses(temaInEAFile, newRepository);
-
-                // Exit releases the file before it is opened in its associated program.
-                newRepository.Exit();
+                    ConvertClasses(temaInEAFile, newRepository);
+                }
+                finally
+                {
+                    // Exit releases the file before it is opened in its associated program, also
+                    // when the import or the conversion fails.
+                    newRepository.Exit();
+                }
                 System.Diagnostics.Process.Start(malPakkenavn);
 
 

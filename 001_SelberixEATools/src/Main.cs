@@ -585,7 +585,7 @@ namespace Selberix.EA.Tools
             {
                 if (el.Type == "Class")
                 {
-                    if (el.Stereotype.ToLower() != "codelist" || el.Stereotype.ToLower() != "enumeration")
+                    if (el.Stereotype.ToLower() != "codelist" && el.Stereotype.ToLower() != "enumeration")
                     {
                         foreach (Attribute att in el.Attributes)
                         {
@@ -1012,12 +1012,14 @@ namespace Selberix.EA.Tools
             // questions.
             rep.SuppressEADialogs = true;
             rep.GetProjectInterface().ExportPackageXMI(valgtPakke.PackageGUID, EnumXMIType.xmiEADefault, 1, 0, 0, 0, xmiTempfil);
+            rep.SuppressEADialogs = false;
             //-- Create new eap-fil
-            Stream ressursFil = GetType().Assembly.GetManifestResourceStream("Selberix.EA.Tools.mal.eap");
+            using (Stream ressursFil = GetType().Assembly.GetManifestResourceStream("Selberix.EA.Tools.mal.eap"))
             //--ut fil
-            var outFile = File.Create(nyEAP);
-            ressursFil.CopyTo(outFile);
-            outFile.Close();
+            using (var outFile = File.Create(nyEAP))
+            {
+                ressursFil.CopyTo(outFile);
+            }
 
             // A second, separate Repository instance is opened on the new file. Exit closes it
             // before the shell opens the file.
@@ -1182,8 +1184,9 @@ namespace Selberix.EA.Tools
                                     if (relId == 0)
                                     {
                                         var rel = Repository.GetElementByID(att.ClassifierID);
-                                        // A classifier that already lives in this package keeps
-                                        // relId 0 here, so the attribute's ClassifierID becomes 0.
+                                        // A classifier that already lives in this package is
+                                        // kept.
+                                        relId = rel.ElementID;
                                         if (valgtPakke.PackageID != rel.PackageID)
                                         {
                                             Element relNy = (Element)valgtPakke.Elements.AddNew(rel.Name, rel.Type);

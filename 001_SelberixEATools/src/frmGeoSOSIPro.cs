@@ -36,7 +36,10 @@ namespace Selberix.EA.Tools
             // Validation runs only when the box is ticked. The prompt appears only after a failed
             // check, and answering No stops generation.
             if (checkBoxValidateModel.Checked && !ModelIsValid() && UserAbortsDueToInvalidModel())
+            {
+                btnGenerate.Enabled = true;
                 return;
+            }
 
             // Start generating SOSI model structure
             _repositoryLogger.Log(Resources.GeoSosiProLogMessageBuildSosiModelStart);

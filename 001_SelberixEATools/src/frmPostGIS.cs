@@ -89,7 +89,7 @@ namespace Selberix.EA.Tools
             cbKoordinatsystem.DisplayMember = "epsgCodePrependedLabel";
             // Nothing is preselected, so the user must choose before generating.
             cbKoordinatsystem.SelectedIndex = -1;
-            DisplayNumberOfRows(0);
+            DisplayNumberOfRows(_coordSysDefaultView.Count);
         }
 
         private void InitComboxBoxForTransliteration()
@@ -525,7 +525,7 @@ namespace Selberix.EA.Tools
 
             grpBoxGeometryDatatypes.Text = Resources.FormPostGisGeometryDataTypes;
             chAllowZValues.Text = Resources.FormPostGisAllowZValues;
-            chUseGenericGeometryType.Text = Resources.FormPostGISReplaceGeometriesWithGenericType;
+            chUseGenericGeometryType.Text = string.Format(Resources.FormPostGISReplaceGeometriesWithGenericType, "Geometry");
 
             groupBoxCoordinateSystem.Text = Resources.FormPostGisCoordinateSystem;
             labelFilterOnProjection.Text = Resources.FormPostGisFilterOnProjection;

@@ -228,7 +228,8 @@ namespace Selberix.EA.Tools
                                 if (attribClassifierID == 0)
                                 {
                                     var elementAttributt = Repository.GetElementByID(attrib.ClassifierID);                             
-                                    
+                                    // A classifier already in the package is kept.
+                                    attribClassifierID = elementAttributt.ElementID;
                                     if(valgtPakke.PackageID != elementAttributt.PackageID)
                                     {
                                         global::EA.Element nyttElement = valgtPakke.Elements.AddNew(elementAttributt.Name, elementAttributt.Type);
