@@ -180,6 +180,7 @@ namespace EA
         public string AttributeGUID { get; internal set; } = "";
         public int AttributeID { get; private set; }
         public int ClassifierID { get; set; }
+        public int ParentID => Owner.ElementID;
         public bool IsID { get; set; }
         public string LowerBound { get => lowerBound; set => lowerBound = value ?? ""; }
         public string UpperBound { get => upperBound; set => upperBound = value ?? ""; }

@@ -12,9 +12,10 @@ namespace Selberix.GISTools.Generators.ArcGIS
         /// <summary>
         /// Collects geometries from the attributes and, recursively, from each classified
         /// attribute's element. Code lists are skipped. A classifier that cannot be looked up is
-        /// logged and skipped, so one bad ID does not stop the scan.
+        /// logged and skipped, so one bad ID does not stop the scan. typesOnPath holds the
+        /// elements whose attributes are being walked, so none of them is walked again.
         /// </summary>
-        public static List<Geometri> GetGeometriesFromAttributes(Collection attributes, Repository repository)
+        public static List<Geometri> GetGeometriesFromAttributes(Collection attributes, Repository repository, List<int> typesOnPath = null)
         {
             var geometriesFromAttributes = new List<Geometri>();
 
@@ -56,9 +57,13 @@ namespace Selberix.GISTools.Generators.ArcGIS
 
                         new RepositoryLogger(repository).LogDebug("Fetching geometries from complex type: " + element.Name + "(" + element.Alias + ")", "System");
 
-                        // There is no guard against cycles between types, so a self-referencing
-                        // type recurses without end.
-                        geometriesFromAttributes.AddRange(GetGeometriesFromAttributes(element.Attributes, repository));
+                        // A type that is already on the path (it refers to itself or to a type
+                        // that refers back) is not walked again.
+                        var typesWalked = new List<int>(typesOnPath ?? new List<int>()) { attribute.ParentID };
+                        if (!typesWalked.Contains(element.ElementID))
+                        {
+                            geometriesFromAttributes.AddRange(GetGeometriesFromAttributes(element.Attributes, repository, typesWalked));
+                        }
                     }
                     catch(Exception)
                     {

@@ -52,8 +52,8 @@ namespace Selberix.Tests.AddIn
         [Fact]
         public void ArcGis_TransformBuildsAnArcGisModelWithFeatureClassesDomainsAndRelationshipClasses()
         {
-            // Bygning holds the key to Veg at the supplier end: the reversed one-to-many.
-            var repository = TestModel.Open(Model.Replace("<connector ", @"<element name='Veg' type='Class' stereotype='featureType'/>
+            // Bygning holds the key to Veg at the supplier end: the reversed one-to-many. Its extension is typed by itself.
+            var repository = TestModel.Open(Model.Replace("<attribute name='posisjon'", "<attribute name='tilbygg' type='Bygning' classifier='Bygning'/><attribute name='posisjon'").Replace("<connector ", @"<element name='Veg' type='Class' stereotype='featureType'/>
     <connector type='Association' client='Bygning' supplier='Veg'><client role='bygning' cardinality='0..*'/><supplier role='adkomstveg' cardinality='0..1'/></connector>
     <connector "));
             var form = Shown(new FrmArcGis(), repository);
@@ -84,6 +84,7 @@ namespace Selberix.Tests.AddIn
 
             var bygning = Get(features, "Bygning");
             Assert.Equal("Point", bygning.Stereotype);
+            Assert.Equal(new[] { "Bygning" }, features.Elements.Cast<Element>().Select(e => e.Name));
             var fields = bygning.Attributes.Cast<Attribute>().ToDictionary(a => a.Name);
             Assert.Equal("OBJECTID", Tag(fields["OBJECTID"].TaggedValues, "ModelName"));
             Assert.Equal("esriFieldTypeGeometry", fields["Shape"].Type);
