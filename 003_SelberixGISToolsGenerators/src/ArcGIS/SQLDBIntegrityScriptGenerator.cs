@@ -86,7 +86,8 @@ namespace Selberix.GISTools.Generators.ArcGIS
         /// <summary>
         /// Picks which end holds the primary key from the cardinalities. Anything else, for example
         /// "0..1" on both ends, writes nothing. The key columns come from the OriginForeignKey and
-        /// OriginPrimaryKey tagged values, which hold attribute GUIDs.
+        /// OriginPrimaryKey tagged values, which hold attribute GUIDs; an association without them
+        /// writes nothing either.
         /// </summary>
         private void WriteForeignKeyConstraint(Connector connector, Element currentElement, StringBuilder stringBuilder)
         {
@@ -134,12 +135,16 @@ namespace Selberix.GISTools.Generators.ArcGIS
             string nameCurrentTable = primaryKeyElement.Name;
 
             string nameForeignKeyTaggedValue = RepositoryUtil.GetTaggedValue(connector.TaggedValues, "OriginForeignKey");
-            string nameForeignKeyColumn = _repository.GetAttributeByGuid(nameForeignKeyTaggedValue).Name;
+            string nameForeignKeyColumn = _repository.GetAttributeByGuid(nameForeignKeyTaggedValue)?.Name;
 
             string nameReferencedTable = foreignKeyElement.Name;
 
             string nameReferencedColumnTaggedValue = RepositoryUtil.GetTaggedValue(connector.TaggedValues, "OriginPrimaryKey");
-            string nameReferencedColumn = _repository.GetAttributeByGuid(nameReferencedColumnTaggedValue).Name;
+            string nameReferencedColumn = _repository.GetAttributeByGuid(nameReferencedColumnTaggedValue)?.Name;
+            if (nameForeignKeyColumn == null || nameReferencedColumn == null)
+            {
+                return;
+            }
 
             // The index is written before the ALTER TABLE, so the referenced column is unique when
             // the constraint is added.
@@ -147,7 +152,7 @@ namespace Selberix.GISTools.Generators.ArcGIS
 
             stringBuilder.Append("ALTER TABLE ").Append(nameCurrentTable);
             stringBuilder.Append(" ADD CONSTRAINT ")
-                .Append("FK_").Append(nameCurrentTable).Append("_").Append(nameReferencedTable);
+                .Append("FK_").Append(nameCurrentTable).Append("_").Append(nameReferencedTable).Append("_").Append(nameForeignKeyColumn);
             stringBuilder.Append(" FOREIGN KEY (").Append(nameForeignKeyColumn).Append(")");
             stringBuilder.Append(" REFERENCES ").Append(nameReferencedTable).Append("(").Append(nameReferencedColumn).Append(");");
             stringBuilder.AppendLine();
@@ -168,9 +173,8 @@ namespace Selberix.GISTools.Generators.ArcGIS
                 return;
             }
 
-            // The index is named after the column alone, so same-named columns in different tables
-            // produce the same index name.
-            stringBuilder.Append("CREATE UNIQUE INDEX IDX_").Append(nameReferencedColumn.ToLower()).Append(" ON ").Append(nameReferencedTable).Append("(")
+            // Index names are unique per schema, so the index is named after the table and the column.
+            stringBuilder.Append("CREATE UNIQUE INDEX IDX_").Append(nameReferencedTable.ToLower()).Append("_").Append(nameReferencedColumn.ToLower()).Append(" ON ").Append(nameReferencedTable).Append("(")
                 .Append(nameReferencedColumn).AppendLine(");");
 
             _createdIndexes.Add(fullyQualifiedColumnName, true);

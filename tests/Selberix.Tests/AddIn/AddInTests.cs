@@ -60,12 +60,18 @@ namespace Selberix.Tests.AddIn
   <element name='Bygning' type='Class' stereotype='ObjectClass'>
     <attribute name='OBJECTID' type='esriFieldTypeOID' guid='{A1}'/><attribute name='adresseid' type='esriFieldTypeInteger' guid='{A2}'/>
   </element>
-  <element name='Adresse' type='Class' stereotype='ObjectClass'><attribute name='adresseid' type='esriFieldTypeInteger' guid='{A3}'/></element>
+  <element name='Adresse' type='Class' stereotype='ObjectClass'><attribute name='adresseid' type='esriFieldTypeInteger' guid='{A3}'/><attribute name='bygningid' type='esriFieldTypeInteger' guid='{A7}'/></element>
+  <element name='Post' type='Class' stereotype='ObjectClass'><attribute name='adresseid' type='esriFieldTypeInteger' guid='{A8}'/></element>
   <package name='Domains'><element name='Farge' type='Class' stereotype='CodedValueDomain'/></package>
   <connector type='Association' stereotype='RelationshipClass' client='Bygning' supplier='Adresse'>
     <tag name='OriginPrimaryKey' value='{A3}'/><tag name='OriginForeignKey' value='{A2}'/>
     <client cardinality='1'/><supplier cardinality='0..*'/>
   </connector>
+  <connector type='Association' stereotype='RelationshipClass' client='Bygning' supplier='Adresse'>
+    <tag name='OriginPrimaryKey' value='{A1}'/><tag name='OriginForeignKey' value='{A7}'/><client cardinality='1'/><supplier cardinality='0..*'/></connector>
+  <connector type='Association' stereotype='RelationshipClass' client='Post' supplier='Adresse'>
+    <tag name='OriginPrimaryKey' value='{A3}'/><tag name='OriginForeignKey' value='{A8}'/><client cardinality='1'/><supplier cardinality='0..*'/></connector>
+  <connector type='Association' client='Post' supplier='Bygning'><client cardinality='1'/><supplier cardinality='0..*'/></connector>
   <package name='Vegnett' stereotype='FeatureDataset'>
     <element name='Veg' type='Class' stereotype='Polyline'><attribute name='OBJECTID' type='esriFieldTypeOID' guid='{A4}'/></element>
     <element name='Kant' type='Class' stereotype='Polyline'><attribute name='VegFKID' type='esriFieldTypeInteger' guid='{A5}'/></element>
@@ -86,16 +92,22 @@ namespace Selberix.Tests.AddIn
             Click(repository, Resources.MenuArcGis_GenerateSqlScriptWithForeignKeyConstraints);
 
             Assert.Contains("CREATE VIEW FargeCodelist AS", File.ReadAllText(File1("arcgis")));
-            var script = File.ReadAllText(File1("postgis"));
-            Assert.Contains("CREATE UNIQUE INDEX IDX_adresseid ON Bygning(adresseid);", script);
-            Assert.Contains("ALTER TABLE Adresse ADD CONSTRAINT FK_Adresse_Bygning FOREIGN KEY (adresseid) REFERENCES Bygning(adresseid);", script);
+            // Two relations between the same tables, same-named key columns in two tables and an association
+            // without key tags (skipped): every index and constraint gets a name of its own.
+            Assert.Equal(new[] {
+                "CREATE UNIQUE INDEX IDX_bygning_adresseid ON Bygning(adresseid);",
+                "ALTER TABLE Adresse ADD CONSTRAINT FK_Adresse_Bygning_adresseid FOREIGN KEY (adresseid) REFERENCES Bygning(adresseid);",
+                "ALTER TABLE Adresse ADD CONSTRAINT FK_Adresse_Bygning_bygningid FOREIGN KEY (bygningid) REFERENCES Bygning(OBJECTID);",
+                "CREATE UNIQUE INDEX IDX_post_adresseid ON Post(adresseid);",
+                "ALTER TABLE Adresse ADD CONSTRAINT FK_Adresse_Post_adresseid FOREIGN KEY (adresseid) REFERENCES Post(adresseid);" },
+                File.ReadAllLines(File1("postgis")).Where(l => l.StartsWith("CREATE") || l.StartsWith("ALTER")));
             Assert.Equal(2, repository.Output.Count(l => l.StartsWith("[System] SQL")));
 
             // The FeatureDataset package holds the feature classes; its many-to-many relation has no key to script.
             repository.SelectPackage("Model/Bygg/Vegnett");
             Click(repository, Resources.MenuArcGis_GenerateSqlScriptWithForeignKeyConstraints);
             var features = File.ReadAllLines(Directory.GetFiles(Path.Combine(_folder, "postgis"), "*Vegnett*").Single());
-            Assert.Equal(new[] { "ALTER TABLE Kant ADD CONSTRAINT FK_Kant_Veg FOREIGN KEY (VegFKID) REFERENCES Veg(OBJECTID);" }, features.Where(l => l.StartsWith("ALTER")));
+            Assert.Equal(new[] { "ALTER TABLE Kant ADD CONSTRAINT FK_Kant_Veg_VegFKID FOREIGN KEY (VegFKID) REFERENCES Veg(OBJECTID);" }, features.Where(l => l.StartsWith("ALTER")));
         }
 
         [Fact]
