@@ -104,14 +104,17 @@ namespace Selberix.GISTools.Generators.Deegree
         }
 
         /// <summary>
-        /// Attaches the closed element to its parent before discarding it. It pops an element even
-        /// for an abstract ancestor, which has none.
+        /// Attaches the closed element to its parent before discarding it. An abstract ancestor has
+        /// no element, so only the ancestor is popped.
         /// </summary>
         private void Pop()
         {
-            var child = _mappingElementsStack.Pop();
-            var parent = _mappingElementsStack.Peek();
-            parent.Add(child);
+            if (!_ancestorsStack.Peek().IsAbstract)
+            {
+                var child = _mappingElementsStack.Pop();
+                var parent = _mappingElementsStack.Peek();
+                parent.Add(child);
+            }
             _ancestorsStack.Pop();
         }
 

@@ -29,7 +29,7 @@ namespace Selberix.GISTools.Generators.Deegree
         private readonly List<string> _columnsToSkipInMapping = new List<string> { "objid", "objtype" };
         /// <summary>
         /// Keyed by referenced table name; each entry lists every many-to-many relation table with
-        /// a foreign key to that table, one entry per such key.
+        /// a foreign key to that table, once however many such keys it has.
         /// </summary>
         private Dictionary<string, List<Table>> _manyToManyReferences = new Dictionary<string, List<Table>>();
 
@@ -82,6 +82,7 @@ namespace Selberix.GISTools.Generators.Deegree
         /// </summary>
         private void CreateListOfManyToManyRelationTables(List<Table> tables)
         {
+            _manyToManyReferences.Clear();
             foreach (var table in tables.Where(t => t.Is(TableType.ManyToManyRelationTable)))
             {
                 var referencesTo = table.Constraints;
@@ -94,7 +95,8 @@ namespace Selberix.GISTools.Generators.Deegree
         }
 
         /// <summary>
-        /// A relation table with two keys to the same table is added twice to that table's list.
+        /// A relation table with two keys to the same table is listed once for that table; its
+        /// mapping then adds a link for each of those keys.
         /// </summary>
         private void UpdateIncomingReferencesToTable(ForeignKeyConstraint foreignKey, Table table)
         {
@@ -108,7 +110,8 @@ namespace Selberix.GISTools.Generators.Deegree
                 _manyToManyReferences.Add(referencingTableName, list);
             }
 
-            list.Add(table);
+            if (!list.Contains(table))
+                list.Add(table);
         }
 
         /// <summary>
@@ -381,7 +384,8 @@ namespace Selberix.GISTools.Generators.Deegree
 
         /// <summary>
         /// Groups the run of consecutive columns carrying origin data into one nested Complex tree;
-        /// the run ends at the first column without origin data.
+        /// the run ends at the first column without origin data, or one that the caller maps
+        /// otherwise or skips (placeholder, geometry, skipped name).
         /// </summary>
         private XElement CreateGroupMappingForColumnsOfSameOrigin(Table table, Column column, ref int i)
         {
@@ -392,7 +396,7 @@ namespace Selberix.GISTools.Generators.Deegree
             for (var j = i + 1; j < table.AllColumns.Count; j++)
             {
                 var next = table.AllColumns[j];
-                if (!next.HasOriginData()) break;
+                if (!next.HasOriginData() || next.IsPlaceholder() || next.IsGeometryDatatype() || ColumnShouldBeSkippedInMapping(next)) break;
 
                 // Only a change of origin restructures the stack; columns of the same origin are
                 // added under the current element.

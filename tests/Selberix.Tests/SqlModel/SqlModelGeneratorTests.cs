@@ -208,6 +208,20 @@ namespace Selberix.Tests.SqlModel
             var rom = byPath["app:rom"].Element(dg + "Complex");
             Assert.Equal("app:Rom|bygning_fk|app:areal", PathOf(rom) + "|" + (string)rom.Element(dg + "Join").Attribute("toColumns") + "|" + PathOf(rom.Element(dg + "Primitive")));
             Assert.Equal("db.eier_eiendel", (string)byPath["app:eier"].Descendants(dg + "Join").Single().Attribute("table"));
+
+            // A datatype whose supertype is abstract, with a geometry after its other attributes, and a relation of a class
+            // to itself: the datatype's columns stay inside its element, the geometry is mapped as one, and each key once.
+            model = Generate(Open(@"<model><package name='Model'><package name='App'>
+  <element name='Sted' type='Class' stereotype='dataType' abstract='1'><attribute name='land' type='CharacterString'/></element>
+  <element name='Adresse' type='Class' stereotype='dataType'><attribute name='gate' type='CharacterString'/><attribute name='posisjon' type='Punkt'/></element>
+  <element name='Person' type='Class' stereotype='featureType'><attribute name='adresse' type='Adresse' classifier='Adresse'/></element>
+  <connector type='Generalization' client='Adresse' supplier='Sted'/>
+  <connector type='Association' client='Person' supplier='Person'><client role='forelder' cardinality='0..*'/><supplier role='barn' cardinality='0..*'/></connector>
+</package></package></model>"), new PrimaryKeySettings("integer", false, "characterstring", false), transliteration);
+            var person = XDocument.Parse(new DeegreeMappingGenerator(settings, transliteration).GenerateMapping(model)).Root.Element(dg + "FeatureTypeMapping");
+            Assert.Equal(new[] { "app:adresse", "app:posisjon", "app:barn", "app:forelder" }, person.Elements().Skip(1).Select(PathOf));
+            Assert.Equal(new[] { "app:land", "app:gate" }, person.Element(dg + "Complex").Element(dg + "Complex").Elements().Select(PathOf));
+            Assert.Equal("posisjon", (string)person.Elements().ElementAt(2).Element(dg + "Geometry").Attribute("mapping"));
         }
 
         [Theory]
