@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using EA;
 
 namespace Selberix.GISTools.Generators.Validator
@@ -9,6 +10,10 @@ namespace Selberix.GISTools.Generators.Validator
     public class AssociationValidTopo : BaseValidator
     {
         public static string MessageTemplate = ValidatorMessageTemplates.AssociationValidTopo;
+        /// <summary>
+        /// A connector is in the Connectors of both its ends; each is checked once per instance.
+        /// </summary>
+        private readonly List<int> _validatedConnectorsIDs = new List<int>();
 
         public override string GetRuleUrl()
         {
@@ -32,8 +37,9 @@ namespace Selberix.GISTools.Generators.Validator
                 foreach (Connector conn in element.Connectors)
                 {
                     // Only connectors whose stereotype is "topo", in any case, are checked.
-                    if (conn.Stereotype.ToLower() == "topo")
+                    if (conn.Stereotype.ToLower() == "topo" && !_validatedConnectorsIDs.Contains(conn.ConnectorID))
                     {
+                        _validatedConnectorsIDs.Add(conn.ConnectorID);
                         if (!ValiderTopo(conn))
                         {
                             AddError(conn);

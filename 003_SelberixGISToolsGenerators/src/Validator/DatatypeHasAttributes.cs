@@ -32,11 +32,11 @@ namespace Selberix.GISTools.Generators.Validator
                 return;
 
             bool hasAttributes = element.Attributes.Count > 0;
-            // This passes when some generalization connector has this element at its supplier end;
-            // no attributes on the other element are inspected.
+            // This passes when some generalization connector has this element at its client end,
+            // i.e. it has a supertype; no attributes on the other element are inspected.
             bool hasSuperClassWithAttributes =
                 element.Connectors.Cast<Connector>().Any(c =>
-                    IsGeneralizationConnector(c) && c.SupplierID.Equals(element.ElementID));
+                    IsGeneralizationConnector(c) && c.ClientID.Equals(element.ElementID));
 
             // The error needs both conditions to fail.
             if (!hasAttributes && !hasSuperClassWithAttributes)

@@ -45,7 +45,8 @@ namespace Selberix.GISTools.Generators.Validator
                         generalizationCount++;
                     }
                 }
-                if (generalizationCount > 1 && !ConnectorIsValidated(connector))
+                // Each parent after the first gives one error, on its own generalization.
+                if (generalizationCount > 1 && IsGeneralizationConnector(connector) && connector.ClientID == element.ElementID && !ConnectorIsValidated(connector))
                 {
                     base.AddError(string.Format(MessageTemplate, element.Name), element.ElementID);
                     _validatedConnectorsIDs.Add(connector.ConnectorID);

@@ -74,7 +74,7 @@ namespace Selberix.Tests.Validator
         [InlineData("AssociationDirectionIsSpecified", App + AB + Assoc + "</connector></package>", 0, 0)]
         [InlineData("AssociationMultiplicityIsSpecified", App + AB + Assoc + "<client role='a' navigable='true'/><supplier role='b' navigable='true'/></connector></package>", 1, 0)]
         [InlineData("AssociationMultiplicityIsSpecified", App + AB + Assoc + "<client role='a' navigable='false'/><supplier role='b' cardinality='0..*' navigable='true'/></connector></package>", 0, 0)]
-        [InlineData("AssociationValidTopo", App + AB + "<connector type='Association' stereotype='Topo' client='A' supplier='B'><supplier role='b'/></connector></package>", 2, 0)]
+        [InlineData("AssociationValidTopo", App + AB + "<connector type='Association' stereotype='Topo' client='A' supplier='B'><supplier role='b'/></connector></package>", 1, 0)]
         [InlineData("AssociationValidTopo", App + AB + "<connector type='Association' stereotype='topo' client='A' supplier='B'><supplier role='b'/></connector></package>", 0, 0, false)]
         [InlineData("AssociationValidTopo", App + AB + "<connector type='Association' stereotype='topo' client='A' supplier='B'><supplier role='b'><tag name='xsdEncodingRule' value='sosi'/></supplier></connector></package>", 0, 0)]
         [InlineData("DatatypeElementHasValidConnectors", App + "<element type='Class' name='A' stereotype='dataType'/>" + Cls + "'B'/>" + Assoc + "</connector></package>", 0, 1)]
@@ -91,8 +91,10 @@ namespace Selberix.Tests.Validator
         [InlineData("InheritanceIsBetweenEqualTypes", App + "<element type='Class' name='A' stereotype='FeatureType'/>" + Cls + "'B'/>" + Gen + "client='B' supplier='A'/></package>", 0, 0)]
         [InlineData("MultipleInheritance", App + AB + Cls + "'C'/>" + Gen + "client='C' supplier='A'/>" + Gen + "client='C' supplier='B'/></package>", 1, 0)]
         [InlineData("MultipleInheritance", App + AB + Cls + "'C'/>" + Gen + "client='B' supplier='A'/>" + Gen + "client='C' supplier='A'/></package>", 0, 0)]
+        [InlineData("MultipleInheritance", App + AB + Cls + "'C'/>" + Gen + "client='C' supplier='A'/>" + Gen + "client='C' supplier='B'/><connector type='Association' client='C' supplier='A'/></package>", 1, 0)]
         [InlineData("DatatypeHasAttributes", App + "<element type='Class' name='A' stereotype='dataType'/></package>", 1, 0)]
-        [InlineData("DatatypeHasAttributes", App + "<element type='Class' name='A' stereotype='DataType'><attribute name='a' type='Integer'/></element><element type='Class' name='B' stereotype='dataType'/>" + Gen + "client='A' supplier='B'/></package>", 0, 0)]
+        [InlineData("DatatypeHasAttributes", App + "<element type='Class' name='A' stereotype='DataType'><attribute name='a' type='Integer'/></element><element type='Class' name='B' stereotype='dataType'/>" + Gen + "client='A' supplier='B'/></package>", 1, 0)]
+        [InlineData("DatatypeHasAttributes", App + "<element type='Class' name='A' stereotype='DataType'><attribute name='a' type='Integer'/></element><element type='Class' name='B' stereotype='dataType'/>" + Gen + "client='B' supplier='A'/></package>", 0, 0)]
         public void Inheritance(string rule, string package, int errors, int warnings)
         {
             AssertRule(rule, package, errors, warnings);
