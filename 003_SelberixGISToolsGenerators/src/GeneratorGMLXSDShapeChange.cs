@@ -46,7 +46,7 @@ namespace Selberix.GISTools.Generators
 
             // UseShellExecute must be false for CreateNoWindow to take effect, which keeps the
             // console hidden.
-            var p = new Process
+            using var p = new Process
             {
                 StartInfo =
                 {

@@ -27,7 +27,7 @@ namespace Selberix.GISTools.Generators.AlternativeLanguageModel
 
         public void Generate(Package sourcePackage)
         {
-            var targetRepository = new Repository();
+            Repository targetRepository = null;
             try
             {
                 // The language is read before any file is created, so a package without a usable
@@ -48,9 +48,9 @@ namespace Selberix.GISTools.Generators.AlternativeLanguageModel
             }
             catch (Exception e)
             {
-                // The second repository instance is shut down on failure too, before the exception
-                // is rethrown.
-                targetRepository.Exit();
+                // The second repository instance, if it was opened, is shut down on failure too,
+                // before the exception is rethrown.
+                targetRepository?.Exit();
                 throw e;
             }
         }

@@ -35,7 +35,7 @@ namespace Selberix.GISTools.Generators.Model
                 // other enabled protocols.
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 string result = null;
-                var client = new HttpClient()
+                using var client = new HttpClient()
                 {
                     BaseAddress = new Uri(url)
                 };
@@ -43,7 +43,7 @@ namespace Selberix.GISTools.Generators.Model
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue(contentType));
                 // Blocks on the async result, so this call must not run on a thread with a
                 // synchronisation context that the continuation needs.
-                HttpResponseMessage response = client.GetAsync(url).Result;  // Blocking call
+                using HttpResponseMessage response = client.GetAsync(url).Result;  // Blocking call
                 if (response.IsSuccessStatusCode)
                 {
                     result = response.Content.ReadAsStringAsync().Result;
@@ -52,12 +52,13 @@ namespace Selberix.GISTools.Generators.Model
                 {
                     _logger.Log("ERROR: ExternalCodelist cannot be fetched from url " + url + " status: " + response.StatusCode.ToString(), "System");
                 }
-                // Null signals failure, whether from a non-success status, which is logged, or
-                // from any exception, which is not.
+                // Null signals failure, whether from a non-success status or from an exception;
+                // both are logged.
                 return result;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                _logger.Log("ERROR: ExternalCodelist cannot be fetched from url " + url + ": " + e.Message, "System");
                 return null;
             }
         }

@@ -206,7 +206,7 @@ namespace Selberix.EA.Tools
 
                 InsertText(document, "Innhold og struktur", "Overskrift1");
                 InsertText(document, "Vektorbaserte data - applikasjonsskjema", "Overskrift2");
-                InsertText(document, "Omfang", "Heading 3");
+                InsertText(document, "Omfang", "Overskrift3");
 
                 InsertText(document, prodSpes.VektordataApplikasjonsskjemaOmfang, "Normal");
 
@@ -232,8 +232,10 @@ namespace Selberix.EA.Tools
                     activeProject.SaveDiagramImageToFile(filename);
                     _repository.CloseDiagram(diagram.DiagramID);
 
-                    MemoryStream stream = new MemoryStream();
-                    System.Drawing.Image image = System.Drawing.Image.FromFile(filename);
+                    // Both are released at the end of each diagram, so the image file is free for
+                    // the next run to overwrite.
+                    using MemoryStream stream = new MemoryStream();
+                    using System.Drawing.Image image = System.Drawing.Image.FromFile(filename);
                     double scale1 = 1;
                     double scale2 = 1;
 
@@ -274,9 +276,9 @@ namespace Selberix.EA.Tools
                     double newW = Math.Round(image.Width * scale);
                     double newH = Math.Round(image.Height * scale);
                     
-                    // The MIME type passed here is fixed, whatever RawFormat the diagram image was
-                    // saved in.
-                    Xceed.Document.NET.Image img = document.AddImage(stream, "image/jpeg");
+                    // The MIME type passed here is fixed: the diagram image is saved as a .png file,
+                    // so its RawFormat is PNG.
+                    Xceed.Document.NET.Image img = document.AddImage(stream, "image/png");
                     // CreatePicture takes height first, then width.
                     document.InsertParagraph("").AppendPicture(img.CreatePicture((int)newH, (int)newW));
                     InsertText(document, diagram.Notes, "Normal");
