@@ -2786,9 +2786,9 @@ namespace Selberix.EA.Tools
             // Attributtet har ikke en tagged value - let i datatypens tagged values
             else if (att.ClassifierID != 0)
             {
-                Element element_1 = _repository.GetElementByID(att.ClassifierID);
+                Element classifier = _repository.GetElementByID(att.ClassifierID);
 
-                string tv1 = GetTaggedValueFromCollection(element_1.TaggedValues, "sosi_navn");
+                string tv1 = GetTaggedValueFromCollection(classifier.TaggedValues, "sosi_navn");
                 if (!string.IsNullOrWhiteSpace(tv1))
                 {
                     sosi_navn = tv1;
