@@ -1219,18 +1219,18 @@ namespace Selberix.EA.Tools
         /// <summary>
         /// Returns the ID of the last element with exactly this name, or 0 when there is none.
         /// </summary>
-        private int FinnesObjektIPakke(string p, Package valgtPakke)
+        private int FinnesObjektIPakke(string navn, Package valgtPakke)
         {
-            int pakkeID = 0;
+            int elementID = 0;
             valgtPakke.Elements.Refresh();
             foreach (Element el in valgtPakke.Elements)
             {
-                if (el.Name == p)
+                if (el.Name == navn)
                 {
-                    pakkeID = el.ElementID;
+                    elementID = el.ElementID;
                 }
             }
-            return pakkeID;
+            return elementID;
         }
 
         private void KopierElement(Element e, Element nyen)

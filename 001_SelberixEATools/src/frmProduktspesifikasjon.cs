@@ -262,14 +262,14 @@ namespace Selberix.EA.Tools
         /// Returns the ElementID of the last element whose name matches exactly, or 0 if there is
         /// none.
         /// </summary>
-        int FinnesObjektIPakke(string p, global::EA.Package valgtPakke)
+        int FinnesObjektIPakke(string navn, global::EA.Package valgtPakke)
         {
             int id = 0;
             // Re-read so that elements added since the last read are found.
             valgtPakke.Elements.Refresh();
             foreach (global::EA.Element item in valgtPakke.Elements)
             {
-                if (item.Name == p)
+                if (item.Name == navn)
                 {
                     id = item.ElementID;
                 }
