@@ -105,26 +105,26 @@ namespace Selberix.GISTools.Generators.ArcGIS
                 // For 1..1, the navigability of the client end decides which side is referenced.
                 if (connector.ClientEnd.IsNavigable)
                 {
-                    primaryKeyElement = clientElement;
-                    foreignKeyElement = supplierElement;
+                    foreignKeyElement = clientElement;
+                    primaryKeyElement = supplierElement;
                 }
                 else
                 {
-                    primaryKeyElement = supplierElement;
-                    foreignKeyElement = clientElement;
+                    foreignKeyElement = supplierElement;
+                    primaryKeyElement = clientElement;
                 }
             }
             // en til mange
             else if (supplierCardinality.Contains("*") && !clientCardinality.Contains("*"))
             {
-                primaryKeyElement = supplierElement;
-                foreignKeyElement = clientElement;
+                foreignKeyElement = supplierElement;
+                primaryKeyElement = clientElement;
             }
             // mange til en
             else if (clientCardinality.Contains("*") && !supplierCardinality.Contains("*"))
             {
-                primaryKeyElement = clientElement;
-                foreignKeyElement = supplierElement;
+                foreignKeyElement = clientElement;
+                primaryKeyElement = supplierElement;
             }
             // mange til mange - ikke mulig å tegne i SQL
             else
@@ -132,12 +132,12 @@ namespace Selberix.GISTools.Generators.ArcGIS
                 return;
             }
 
-            string nameCurrentTable = primaryKeyElement.Name;
+            string nameCurrentTable = foreignKeyElement.Name;
 
             string nameForeignKeyTaggedValue = RepositoryUtil.GetTaggedValue(connector.TaggedValues, "OriginForeignKey");
             string nameForeignKeyColumn = _repository.GetAttributeByGuid(nameForeignKeyTaggedValue)?.Name;
 
-            string nameReferencedTable = foreignKeyElement.Name;
+            string nameReferencedTable = primaryKeyElement.Name;
 
             string nameReferencedColumnTaggedValue = RepositoryUtil.GetTaggedValue(connector.TaggedValues, "OriginPrimaryKey");
             string nameReferencedColumn = _repository.GetAttributeByGuid(nameReferencedColumnTaggedValue)?.Name;
