@@ -102,7 +102,7 @@ namespace Selberix.EA.Tools
                 _repository.CreateOutputTab("GISTools-debug");
 
                 // Hent valgt pakke i treet i EA
-                _umlPackage = (Package)_repository.GetTreeSelectedPackage();
+                _umlPackage = _repository.GetTreeSelectedPackage();
 
                 // Creates a new model for each run. Running twice on the same package gives two
                 // ArcGIS models.
@@ -1697,7 +1697,7 @@ namespace Selberix.EA.Tools
                                 string fieldName = arcfeat.Name;
                                 if (_settings.UseRoleNameAsForeignKey)
                                 {
-                                    var roleName = ((Connector)conn).ClientEnd.Role.Replace(" ", "_");
+                                    var roleName = conn.ClientEnd.Role.Replace(" ", "_");
                                     if (!string.IsNullOrWhiteSpace(roleName))
                                     {
                                         fieldName = roleName;
@@ -1826,7 +1826,7 @@ namespace Selberix.EA.Tools
                                 string fieldName = arcfeat.Name;
                                 if (_settings.UseRoleNameAsForeignKey)
                                 {
-                                    string roleName = ((Connector)conn).ClientEnd.Role.Replace(" ", "_");
+                                    string roleName = conn.ClientEnd.Role.Replace(" ", "_");
                                     if (!string.IsNullOrWhiteSpace(roleName))
                                     {
                                         fieldName = roleName;
