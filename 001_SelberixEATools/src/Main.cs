@@ -533,10 +533,8 @@ namespace Selberix.EA.Tools
             }
         }
 
-        private void GenererKodelisteTaggedValueForPackage(Package childPackage, string targetNamespace)
+        private void GenererKodelisteTaggedValueForPackage(Package valgtPakke, string targetNamespace)
         {
-            var valgtPakke = childPackage;
-            
             foreach (Element el in valgtPakke.Elements)
             {
                 //--Codelist
@@ -577,10 +575,8 @@ namespace Selberix.EA.Tools
             }
         }
 
-        private void AddDefaultCodespaceToCodelistAttributeForPackage(Package childPackage, Repository repository)
+        private void AddDefaultCodespaceToCodelistAttributeForPackage(Package valgtPakke, Repository repository)
         {
-            var valgtPakke = childPackage;
-            
             foreach (Element el in valgtPakke.Elements)
             {
                 if (el.Type == "Class")
