@@ -822,11 +822,10 @@ namespace Selberix.EA.Tools
                     // connector kinds, generalizations included, get a row.
                     if (connector.Type != "NoteLink" && connector.Type != "Realisation")
                     {
-                        // The names here are swapped: "source" is the supplier and "target" is the
-                        // client. In the Generalization branch below, "Fra" gets the client (the
-                        // subclass) and "Til" gets the supplier (the parent).
-                        global::EA.Element source = _repository.GetElementByID(connector.SupplierID);
-                        global::EA.Element target = _repository.GetElementByID(connector.ClientID);
+                        // In the Generalization branch below, "Fra" gets the client (the subclass)
+                        // and "Til" gets the supplier (the parent).
+                        global::EA.Element supplier = _repository.GetElementByID(connector.SupplierID);
+                        global::EA.Element client = _repository.GetElementByID(connector.ClientID);
                         assTable.InsertRow();
                         int tableRow = assTable.Rows.Count - 1;
                         assTable.Rows[tableRow].Cells[0].Paragraphs.First().Append(connector.Type);
@@ -838,13 +837,13 @@ namespace Selberix.EA.Tools
                             // SupplierEnd's role is paired with ClientEnd's cardinality, and the
                             // other way round. That way each column shows the multiplicity written
                             // at the opposite end of the association, next to the role.
-                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(connector.SupplierEnd.Role + " [" + connector.ClientEnd.Cardinality + "] " + source.Name);
-                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(connector.ClientEnd.Role + " [" + connector.SupplierEnd.Cardinality + "] " + target.Name);
+                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(connector.SupplierEnd.Role + " [" + connector.ClientEnd.Cardinality + "] " + supplier.Name);
+                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(connector.ClientEnd.Role + " [" + connector.SupplierEnd.Cardinality + "] " + client.Name);
                         }
                         else
                         {
-                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(target.Name);
-                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(source.Name);
+                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(client.Name);
+                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(supplier.Name);
                         }
                     }
 
@@ -977,8 +976,8 @@ namespace Selberix.EA.Tools
                 {
                     if (connector.Type != "NoteLink" && connector.Type != "Realisation")
                     {
-                        global::EA.Element source = _repository.GetElementByID(connector.SupplierID);
-                        global::EA.Element target = _repository.GetElementByID(connector.ClientID);
+                        global::EA.Element supplier = _repository.GetElementByID(connector.SupplierID);
+                        global::EA.Element client = _repository.GetElementByID(connector.ClientID);
 
                         assTable.InsertRow();
                         int tableRow = assTable.Rows.Count - 1;
@@ -986,13 +985,13 @@ namespace Selberix.EA.Tools
                         assTable.Rows[tableRow].Cells[1].Paragraphs.First().Append(connector.Notes);
                         if (connector.Type != "Generalization")
                         {
-                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(connector.SupplierEnd.Role + " [" + connector.ClientEnd.Cardinality + "] " + source.Name);
-                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(connector.ClientEnd.Role + " [" + connector.SupplierEnd.Cardinality + "] " + target.Name);
+                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(connector.SupplierEnd.Role + " [" + connector.ClientEnd.Cardinality + "] " + supplier.Name);
+                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(connector.ClientEnd.Role + " [" + connector.SupplierEnd.Cardinality + "] " + client.Name);
                         }
                         else
                         {
-                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(target.Name);
-                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(source.Name);
+                            assTable.Rows[tableRow].Cells[2].Paragraphs.First().Append(client.Name);
+                            assTable.Rows[tableRow].Cells[3].Paragraphs.First().Append(supplier.Name);
                         }
                     }
                 }
