@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using Geometri = Selberix.GISTools.Generators.ArcGIS.Geometri;
 using Attribute = EA.Attribute;
-using geometryUtil = Selberix.GISTools.Generators.ArcGIS.GeometryBuilder;
+using GeometryBuilder = Selberix.GISTools.Generators.ArcGIS.GeometryBuilder;
 
 namespace Selberix.EA.Tools
 {
@@ -1610,7 +1610,7 @@ namespace Selberix.EA.Tools
             {
                 LogDebug("Attributt: " + att.Name + " " + att.Type + " på " + element.Name, "System");
                 // Geometry attributes are handled by the feature classes and skipped here.
-                if (!geometryUtil.IsGeometryType(att.Type.ToLower()))
+                if (!GeometryBuilder.IsGeometryType(att.Type.ToLower()))
                 {
                     string esriType = FinnEsriTypeForAttributt(att);
 
@@ -2912,7 +2912,7 @@ namespace Selberix.EA.Tools
 
         private List<Geometri> HentGeometrier(Element element)
         {
-            var geometries = geometryUtil.GetGeometriesFromAttributes(element.Attributes, _repository);
+            var geometries = GeometryBuilder.GetGeometriesFromAttributes(element.Attributes, _repository);
             geometries.AddRange(HentGeometrierFraSupertyper(element));
             return geometries;
         }
@@ -2936,7 +2936,7 @@ namespace Selberix.EA.Tools
                         if (element.ElementID == potentialSubtypeOfSupertype.ElementID)
                         {
                             LogDebug($"Generalization found between {element.Name} -> {supertypeElement.Name}", "System");
-                            List<Geometri> supertypeGeometries = geometryUtil.GetGeometriesFromAttributes(supertypeElement.Attributes, _repository);
+                            List<Geometri> supertypeGeometries = GeometryBuilder.GetGeometriesFromAttributes(supertypeElement.Attributes, _repository);
                             var supertypeElementName = RepositoryUtil.GetElementNameWithAliasForPrinting(supertypeElement);
                             if (supertypeGeometries.Any())
                             {
