@@ -1271,11 +1271,11 @@ namespace Selberix.EA.Tools
 
         private void AliasAvPå(Repository rep) 
         {
-            var objekt = rep.GetTreeSelectedPackage();
+            var pakke = rep.GetTreeSelectedPackage();
 
             try 
             {
-                foreach (Diagram dia in objekt.Diagrams)
+                foreach (Diagram dia in pakke.Diagrams)
                 {
                     // Only diagrams whose ExtendedStyle already has a UseAlias entry are toggled.
                     // Each diagram flips on its own, so mixed settings stay mixed. Only diagrams
@@ -1291,7 +1291,7 @@ namespace Selberix.EA.Tools
                         dia.Update();
                     }
                 }
-                objekt.Diagrams.Refresh();
+                pakke.Diagrams.Refresh();
             }
             catch (Exception er) 
             {
