@@ -153,23 +153,22 @@ namespace Selberix.GISTools.Generators.Model
             private readonly bool _elementIsSuperType;
 
             /// <summary>
-            /// In EA a generalization's client is the subtype and its supplier the supertype; here
-            /// "supplierElement" holds the client end, so the names are swapped relative to EA.
+            /// In EA a generalization's client is the subtype and its supplier the supertype.
             /// </summary>
             public ElementRelativeGeneralization(UmlElement element, Connector connector, Repository repository, SqlModel sqlModel)
             {
-                var supplierElement = sqlModel.GetUmlElement(connector.ClientID);
-                var clientElement = sqlModel.GetUmlElement(connector.SupplierID);
+                var clientElement = sqlModel.GetUmlElement(connector.ClientID);
+                var supplierElement = sqlModel.GetUmlElement(connector.SupplierID);
 
                 // Elements are matched by name, not id, so two elements with the same name would
                 // be taken as the same side.
-                if (supplierElement.GetName().Equals(element.GetName()))
+                if (clientElement.GetName().Equals(element.GetName()))
                 {
-                    _otherSideElement = clientElement;
+                    _otherSideElement = supplierElement;
                 }
                 else
                 {
-                    _otherSideElement = supplierElement;
+                    _otherSideElement = clientElement;
                     _elementIsSuperType = true;
                 }
             }
