@@ -788,9 +788,6 @@ namespace Selberix.EA.Tools
                                                      Package domainPackage)
         {
             LogDebug("Lag objektklasser for featuretyper i pakken: " + umlPackage.Name, "System");
-            double elementstatusVerdi = umlPackage.Elements.Count;
-
-            double nymatt = 20 / elementstatusVerdi;
             foreach (Element el in umlPackage.Elements)
             {
                 LogDebug("Prosesserer elementet: " + el.Name, "System");
@@ -869,10 +866,6 @@ namespace Selberix.EA.Tools
                                                          Package fetpkg,
                                                          Package dpkg)
         {
-            double elementstatusVerdi = valgtPakke.Elements.Count;
-
-            double nymatt = 20 / elementstatusVerdi;
-
             LogDebug("Lager objektklasser for pakke: " + valgtPakke.Name, "System");
 
             foreach (Element el in valgtPakke.Elements)
