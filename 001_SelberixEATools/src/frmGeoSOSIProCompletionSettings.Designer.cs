@@ -31,7 +31,7 @@ namespace Selberix.EA.Tools
             this.groupBoxNonCompact = new System.Windows.Forms.GroupBox();
             this.checkBoxSelectAllGroupElements = new System.Windows.Forms.CheckBox();
             this.checkedListBoxUseNonCompact = new System.Windows.Forms.CheckedListBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnGenerate = new System.Windows.Forms.Button();
             this.labelTransliterateChars = new System.Windows.Forms.Label();
             this.comboBoxTransliteration = new System.Windows.Forms.ComboBox();
             this.groupBoxNonCompact.SuspendLayout();
@@ -67,15 +67,15 @@ namespace Selberix.EA.Tools
             this.checkedListBoxUseNonCompact.Size = new System.Drawing.Size(293, 208);
             this.checkedListBoxUseNonCompact.TabIndex = 5;
             // 
-            // button1
+            // btnGenerate
             // 
-            this.button1.Location = new System.Drawing.Point(639, 374);
-            this.button1.Name = "btnGenerate";
-            this.button1.Size = new System.Drawing.Size(123, 49);
-            this.button1.TabIndex = 8;
-            this.button1.Text = global::Selberix.EA.Tools.Properties.Resources.FormGeneral_BtnGenerate;
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnGenerate.Location = new System.Drawing.Point(639, 374);
+            this.btnGenerate.Name = "btnGenerate";
+            this.btnGenerate.Size = new System.Drawing.Size(123, 49);
+            this.btnGenerate.TabIndex = 8;
+            this.btnGenerate.Text = global::Selberix.EA.Tools.Properties.Resources.FormGeneral_BtnGenerate;
+            this.btnGenerate.UseVisualStyleBackColor = true;
+            this.btnGenerate.Click += new System.EventHandler(this.button1_Click);
             // 
             // labelTransliterateChars
             // 
@@ -103,7 +103,7 @@ namespace Selberix.EA.Tools
             this.ClientSize = new System.Drawing.Size(800, 450);
             this.Controls.Add(this.labelTransliterateChars);
             this.Controls.Add(this.comboBoxTransliteration);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnGenerate);
             this.Controls.Add(this.groupBoxNonCompact);
             this.Name = "frmGeoSOSIProCompletionSettings";
             this.ShowIcon = false;
@@ -119,7 +119,7 @@ namespace Selberix.EA.Tools
         private System.Windows.Forms.GroupBox groupBoxNonCompact;
         private System.Windows.Forms.CheckBox checkBoxSelectAllGroupElements;
         private System.Windows.Forms.CheckedListBox checkedListBoxUseNonCompact;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnGenerate;
         private System.Windows.Forms.Label labelTransliterateChars;
         private System.Windows.Forms.ComboBox comboBoxTransliteration;
     }
