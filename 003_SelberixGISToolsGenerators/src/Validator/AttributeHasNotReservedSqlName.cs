@@ -50,16 +50,16 @@ namespace Selberix.GISTools.Generators.Validator
             //Ikke SQL-sjekk av klasser som er CodeList eller Enum
             if(ValidateForDatabase() && !IsCodelist(element) && !IsEnum(element))
             {
-                foreach (global::EA.Attribute tvobj in element.Attributes)
+                foreach (global::EA.Attribute attribute in element.Attributes)
                 {
                     // The lookup is case sensitive. The name is upper-cased first, so the list
                     // must hold upper-case words to match.
-                    if (sqlwords.Contains(tvobj.Name.ToUpper()))
+                    if (sqlwords.Contains(attribute.Name.ToUpper()))
                     {
-                        var message = string.Format(MessageTemplate, tvobj.Name, element.Name);
+                        var message = string.Format(MessageTemplate, attribute.Name, element.Name);
                         // One error is raised for each matching attribute, keyed by the attribute
                         // id.
-                        AddError(message, tvobj.AttributeID);
+                        AddError(message, attribute.AttributeID);
                     }
                 }
             }
