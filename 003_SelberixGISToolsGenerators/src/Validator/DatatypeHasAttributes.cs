@@ -34,12 +34,12 @@ namespace Selberix.GISTools.Generators.Validator
             bool hasAttributes = element.Attributes.Count > 0;
             // This passes when some generalization connector has this element at its client end,
             // i.e. it has a supertype; no attributes on the other element are inspected.
-            bool hasSuperClassWithAttributes =
+            bool hasSuperClass =
                 element.Connectors.Cast<Connector>().Any(c =>
                     IsGeneralizationConnector(c) && c.ClientID.Equals(element.ElementID));
 
             // The error needs both conditions to fail.
-            if (!hasAttributes && !hasSuperClassWithAttributes)
+            if (!hasAttributes && !hasSuperClass)
                 AddError(string.Format(MessageTemplate, element.Name), element.ElementID);
         }
 
