@@ -60,10 +60,10 @@ namespace Selberix.EA.Tools
                 Directory.Delete(workspacedir, true);
             }
             //Opprett katalog for datastore.
-            var datastoredir1 = Path.GetDirectoryName(datastorefil);
-            if (!Directory.Exists(datastoredir1))
+            var datastorefildir = Path.GetDirectoryName(datastorefil);
+            if (!Directory.Exists(datastorefildir))
             {
-                Directory.CreateDirectory(datastoredir1);
+                Directory.CreateDirectory(datastorefildir);
             }
 
             // Only the package selected in the tree is read, and only its direct elements.
