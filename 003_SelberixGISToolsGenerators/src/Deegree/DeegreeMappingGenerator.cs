@@ -101,13 +101,13 @@ namespace Selberix.GISTools.Generators.Deegree
         private void UpdateIncomingReferencesToTable(ForeignKeyConstraint foreignKey, Table table)
         {
             List<Table> list;
-            var referencingTableName = foreignKey.ReferencedTable;
-            if (_manyToManyReferences.ContainsKey(referencingTableName))
-                list = _manyToManyReferences[referencingTableName];
+            var referencedTableName = foreignKey.ReferencedTable;
+            if (_manyToManyReferences.ContainsKey(referencedTableName))
+                list = _manyToManyReferences[referencedTableName];
             else
             {
                 list = new List<Table>();
-                _manyToManyReferences.Add(referencingTableName, list);
+                _manyToManyReferences.Add(referencedTableName, list);
             }
 
             if (!list.Contains(table))
@@ -295,13 +295,13 @@ namespace Selberix.GISTools.Generators.Deegree
             var columnsMapping = new List<XElement>();
             // Foreign key columns, skipped identifiers and the parent reference column are left
             // out; every other column becomes a primitive of the nested data type.
-            foreach (var column2 in relationTable.Columns)
+            foreach (var relationTableColumn in relationTable.Columns)
             {
-                if (ColumnIsForeignKey(column2) || ColumnShouldBeSkippedInMapping(column2) || ColumnIsSameAsForeignKey(column2, parentReferenceFromColumn)) continue;
+                if (ColumnIsForeignKey(relationTableColumn) || ColumnShouldBeSkippedInMapping(relationTableColumn) || ColumnIsSameAsForeignKey(relationTableColumn, parentReferenceFromColumn)) continue;
                 columnsMapping.Add(
                     new XElement(_dg + "Primitive",
-                        new XAttribute("path", _settings.TargetNamespacePrefix + ":" + column2.OriginalAttributeName),
-                        new XAttribute("mapping", GetMappingName(column2))
+                        new XAttribute("path", _settings.TargetNamespacePrefix + ":" + relationTableColumn.OriginalAttributeName),
+                        new XAttribute("mapping", GetMappingName(relationTableColumn))
                     )
                 );
             }
