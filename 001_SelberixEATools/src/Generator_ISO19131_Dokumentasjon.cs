@@ -163,17 +163,17 @@ namespace Selberix.EA.Tools
             docGen.InsertText(produktspesifikasjon.VektordataApplikasjonsskjemaOmfang + System.Environment.NewLine, "Normal");
             docGen.InsertText("Grafisk visning av applikasjonsskjema for " + package.Name + System.Environment.NewLine, "Heading 3");
             // Inserts a blank Normal paragraph between the heading and the first diagram.
-            docGen.InsertText(Environment.NewLine ?? "", "Normal"); 
+            docGen.InsertText(Environment.NewLine, "Normal"); 
 
             foreach (global::EA.Diagram diagram in package.Diagrams)
             {
                 docGen.InsertText(diagram.Name + System.Environment.NewLine, "Heading 4"); 
-                docGen.InsertText(Environment.NewLine ?? "", "Normal");
+                docGen.InsertText(Environment.NewLine, "Normal");
 
                 // Each diagram in the package is inserted with the "test" template, one diagram
                 // per page. Nested packages are not visited.
                 docGen.DocumentDiagram(diagram.DiagramID, 3, "test");
-                docGen.InsertText(Environment.NewLine ?? "", "Normal");
+                docGen.InsertText(Environment.NewLine, "Normal");
                 docGen.InsertBreak(DocumentBreak.breakPage);
             }
 
@@ -197,7 +197,7 @@ namespace Selberix.EA.Tools
                     {
                         _repository.WriteOutput("System", docGen.GetLastError(), 0);
                     }
-                    docGen.InsertText(Environment.NewLine ?? "", "Normal"); 
+                    docGen.InsertText(Environment.NewLine, "Normal"); 
 
                 }
 
@@ -212,7 +212,7 @@ namespace Selberix.EA.Tools
                     {
                         _repository.WriteOutput("System", docGen.GetLastError(), 0);
                     }
-                    docGen.InsertText(Environment.NewLine ?? "", "Normal"); 
+                    docGen.InsertText(Environment.NewLine, "Normal"); 
 
                 }
 
@@ -228,7 +228,7 @@ namespace Selberix.EA.Tools
                     {
                         _repository.WriteOutput("System", docGen.GetLastError(), 0);
                     }
-                    docGen.InsertText(Environment.NewLine ?? "", "Normal"); 
+                    docGen.InsertText(Environment.NewLine, "Normal"); 
 
                 }
 
