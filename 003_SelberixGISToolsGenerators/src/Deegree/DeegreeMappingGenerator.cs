@@ -69,8 +69,7 @@ namespace Selberix.GISTools.Generators.Deegree
             var result = new List<XElement>();
             foreach (var table in model.Tables.Where(t => t.Is(TableType.Regular)))
             {
-                var m = CreateMappingForTables(table);
-                result.Add(m);
+                result.Add(CreateMappingForTable(table));
             }
 
             return result;
@@ -118,7 +117,7 @@ namespace Selberix.GISTools.Generators.Deegree
         /// The feature type name uses the untranslated table name while the SQL table uses the
         /// translated name, so both must stay in step with the schema.
         /// </summary>
-        private XElement CreateMappingForTables(Table table)
+        private XElement CreateMappingForTable(Table table)
         {
             return new XElement(_dg + "FeatureTypeMapping",
                 new XAttribute("name", _settings.TargetNamespacePrefix + ":" + table.NameNotTranslated),
