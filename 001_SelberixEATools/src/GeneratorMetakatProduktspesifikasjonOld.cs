@@ -199,7 +199,7 @@ namespace Selberix.EA.Tools
         /// name, or 0 if none matches. Name is the only identity check, so two catalogue classes
         /// with the same name map to one copy.
         /// </summary>
-        private int FinnesObjektIPakke(string attributt, Package valgtPakke)
+        private int FinnesObjektIPakke(string navn, Package valgtPakke)
         {
             int classifier = 0;
 
@@ -209,7 +209,7 @@ namespace Selberix.EA.Tools
 
             foreach (Element ell in valgtPakke.Elements)
             {
-                if (ell.Name == attributt)
+                if (ell.Name == navn)
                 {
                     classifier = ell.ElementID;
                 }
