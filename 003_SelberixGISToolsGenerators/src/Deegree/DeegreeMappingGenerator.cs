@@ -251,7 +251,7 @@ namespace Selberix.GISTools.Generators.Deegree
             // Without both columns no usable join can be formed, so the property is omitted.
             if (string.IsNullOrWhiteSpace(foreignKeyFieldName) || string.IsNullOrWhiteSpace(primitiveTypeFieldName)) return null;
 
-            var result = 
+            return
                 new XElement(_dg + "Complex",
                     new XAttribute("path", _settings.TargetNamespacePrefix + ":" + column.Attribute.GetName()),
                     new XElement(_dg + "Join",
@@ -264,8 +264,6 @@ namespace Selberix.GISTools.Generators.Deegree
                         new XAttribute("mapping", primitiveTypeFieldName)
                     )
                 );
-
-            return result;
         }
 
         /// <summary>
@@ -306,7 +304,7 @@ namespace Selberix.GISTools.Generators.Deegree
             }
 
             var nameOfDatatypeInRelationTable = column.Attribute.GetTypeName();
-            var result =
+            return
                 new XElement(_dg + "Complex",
                     new XAttribute("path", _settings.TargetNamespacePrefix + ":" + column.Attribute.GetName()),
                     new XElement(_dg + "Complex", 
@@ -319,7 +317,6 @@ namespace Selberix.GISTools.Generators.Deegree
                         columnsMapping
                     )
                 );
-            return result;
         }
 
         /// <summary>
@@ -349,7 +346,7 @@ namespace Selberix.GISTools.Generators.Deegree
 
             var parentReferenceFromColumn = referenceToParent.KeyColumns.First();
 
-            var result = 
+            return
                 new XElement(_dg + "Complex", 
                     new XAttribute("path", _settings.TargetNamespacePrefix + ":" + column.Attribute.GetName()),
                     new XElement(_dg + "Join",
@@ -362,8 +359,6 @@ namespace Selberix.GISTools.Generators.Deegree
                         new XAttribute("mapping", column.Attribute.GetName())
                     )
                 );
-
-            return result;
         }
 
         private string GetMappingName(Column column)
@@ -422,7 +417,7 @@ namespace Selberix.GISTools.Generators.Deegree
 
         private XElement CreateGeometryMappingForColumn(Column column)
         {
-            var geometryElement = 
+            return
                 new XElement(_dg + "Complex", 
                     new XAttribute("path", _settings.TargetNamespacePrefix + ":" + column.OriginalAttributeName),
                     new XElement(_dg + "Geometry",
@@ -430,8 +425,6 @@ namespace Selberix.GISTools.Generators.Deegree
                         new XAttribute("mapping", GetMappingName(column))
                     )
                 );
-
-            return geometryElement;
         }
 
         /// <summary>
@@ -440,12 +433,10 @@ namespace Selberix.GISTools.Generators.Deegree
         /// </summary>
         private string GetPrefixOfIdProperty(Table table)
         {
-            var prefix =
+            return
                 _settings.CompatibleWithGeosynkronisering
                     ? _settings.GmlIdPrefix + table.NameNotTranslated + "_"
                     : _settings.GmlIdPrefix + table.Name + ".";
-
-            return prefix;
         }
 
         private string GetNameOfIdProperty()
