@@ -160,14 +160,14 @@ namespace Selberix.EA.Tools
 
                                         // kode or datatype manglar i pakken !!!
 
-                                        Element elm1 = valgtPakke.Elements.AddNew(elm.Name, elm.Type);
-                                        KopierElement(elm, elm1, valgtPakke);
+                                        Element kopi = valgtPakke.Elements.AddNew(elm.Name, elm.Type);
+                                        KopierElement(elm, kopi, valgtPakke);
                                         // Setting PackageID again after AddNew on the package
                                         // collection makes the owning package explicit before the
                                         // update.
-                                        elm1.PackageID = valgtPakke.PackageID;
-                                        elm1.Update();
-                                        classifier = elm1.ElementID;
+                                        kopi.PackageID = valgtPakke.PackageID;
+                                        kopi.Update();
+                                        classifier = kopi.ElementID;
 
                                     }
                                 }
