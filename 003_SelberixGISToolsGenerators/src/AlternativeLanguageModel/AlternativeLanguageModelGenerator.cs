@@ -58,8 +58,7 @@ namespace Selberix.GISTools.Generators.AlternativeLanguageModel
         private static RepositoryLogger SetUpLogger(Repository repository)
         {
             repository.EnsureOutputVisible("System");
-            var repositoryLogger = new RepositoryLogger(repository);
-            return repositoryLogger;
+            return new RepositoryLogger(repository);
         }
 
         internal void TranslatePackageObjects(IDualPackage package)
