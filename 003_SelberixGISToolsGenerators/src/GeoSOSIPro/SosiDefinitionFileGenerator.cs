@@ -109,10 +109,8 @@ namespace Selberix.GISTools.Generators.GeoSOSIPro
 
         private static void WriteSosiDefinitionFileTopSectionHeader(StringBuilder stringBuilder, string sosiVersion)
         {
-            string sosiFormatVersion = sosiVersion;
-
             stringBuilder.AppendLine("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!");
-            stringBuilder.AppendLine("!                         SOSI format v" + sosiFormatVersion + " definition file                     !");
+            stringBuilder.AppendLine("!                         SOSI format v" + sosiVersion + " definition file                     !");
             stringBuilder.AppendLine("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!");
         }
 
