@@ -27,21 +27,21 @@ namespace Selberix.EA.Tools
                 // The export and the new project file are both placed in the folder of the open
                 // project, so that folder must be writable.
                 string eaFolder = Path.GetDirectoryName(_repository.ConnectionString);
-                string folderPath = eaFolder + @"\xmi\pakkekopiering.xmi";
-                string folderPath2 = Path.GetDirectoryName(folderPath);
+                string xmiFile = eaFolder + @"\xmi\pakkekopiering.xmi";
+                string xmiFolder = Path.GetDirectoryName(xmiFile);
                 string temaPakkenavn = package.Name + "_SERES.eap";
                 string malPakkenavn = eaFolder + '\\' + temaPakkenavn;
 
                 // ExportPackageXMI writes to the file path but the xmi subfolder may not exist
                 // yet.
-                if (!Directory.Exists(folderPath2))
+                if (!Directory.Exists(xmiFolder))
                 {
-                    Directory.CreateDirectory(folderPath2);
+                    Directory.CreateDirectory(xmiFolder);
                 }
 
                 // Keeps the tool's own dialogs from interrupting the export.
                 _repository.SuppressEADialogs = true;
-                _repository.GetProjectInterface().ExportPackageXMI(package.PackageGUID, EnumXMIType.xmiEADefault, 1, 0, 0, 0, folderPath);
+                _repository.GetProjectInterface().ExportPackageXMI(package.PackageGUID, EnumXMIType.xmiEADefault, 1, 0, 0, 0, xmiFile);
                 _repository.SuppressEADialogs = false;
 
                 // Create a file to write to.
@@ -59,7 +59,7 @@ namespace Selberix.EA.Tools
                 try
                 {
                     //Importer 'tema'-pakken inn i den nye malen
-                    newRepository.GetProjectInterface().ImportPackageXMI("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}", folderPath, 1, 1);
+                    newRepository.GetProjectInterface().ImportPackageXMI("{DF4541FF-7C2B-4f20-8340-F8592A3C03D2}", xmiFile, 1, 1);
 
                     // The template is expected to hold a package with this GUID; the import above
                     // targets the same GUID, so the two must match.
