@@ -140,7 +140,7 @@ namespace Selberix.EA.Tools
             return nyttElement;
         }
         // Sjekker om element finnes i valgtPakke
-        private int FinnesObjektIPakke(string p, Package valgtPakke)
+        private int FinnesObjektIPakke(string navn, Package valgtPakke)
         {
             // Returns 0 when nothing matches. If several elements share the name, the one
             // enumerated last wins. The refresh makes elements added earlier in this run visible.
@@ -148,7 +148,7 @@ namespace Selberix.EA.Tools
             valgtPakke.Elements.Refresh();
             foreach (Element el in valgtPakke.Elements)
             {
-                if (el.Name == p)
+                if (el.Name == navn)
                 {
                     elementeksisterer = el.ElementID;
                 }
