@@ -252,12 +252,12 @@ namespace Selberix.EA.Tools
                     // Width divided by HorizontalResolution gives inches. A 1920 px image at 96
                     // DPI is 20 inches, more than the 6.1 inch limit, so scale1 = 6.1 / 20 * 1 =
                     // 0.305.
-                    double w_img = (double)(image.Width / image.HorizontalResolution);
+                    double w_img = image.Width / image.HorizontalResolution;
                     if (w_img > maxwidth)
                     {
                         scale1 = (maxwidth / w_img) * d_x ;
                     }
-                    double h_img = (double)(image.Height / image.VerticalResolution);
+                    double h_img = image.Height / image.VerticalResolution;
                     if (h_img > maxheight)
                     {
                         scale2 = (maxheight / h_img) * d_y;
@@ -661,7 +661,7 @@ namespace Selberix.EA.Tools
                         
                         InsertText(d, element.Name, "Overskrift5");
                         InsertElementDetails(d, element);
-                        InsertText(d, "", "Normal"); ;
+                        InsertText(d, "", "Normal");
 
                     }
                 }
