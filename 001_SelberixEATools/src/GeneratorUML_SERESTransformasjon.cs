@@ -91,8 +91,7 @@ namespace Selberix.EA.Tools
         /// </summary>
         private void ConvertClasses(Package childPackage, Repository repository)
         {
-            Package package = childPackage;
-            foreach (Element eaClass in package.Elements)
+            foreach (Element eaClass in childPackage.Elements)
             {
                 if (eaClass.Type == "Class")
                 {
