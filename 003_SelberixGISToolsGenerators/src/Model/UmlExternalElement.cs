@@ -9,16 +9,16 @@ namespace Selberix.GISTools.Generators.Model
     /// </summary>
     public class UmlExternalElement : UmlElement
     {
-        private readonly IList<DataCodelist> _attributes;
+        private readonly IList<DataCodelist> _codes;
 
-        public UmlExternalElement(Element element, IList<DataCodelist> attributes) : base(element)
+        public UmlExternalElement(Element element, IList<DataCodelist> codes) : base(element)
         {
-            _attributes = attributes;
+            _codes = codes;
         }
 
         public override IList<DataCodelist> GetAttributesAsCodeList()
         {
-            return _attributes;
+            return _codes;
         }
     }
 }
