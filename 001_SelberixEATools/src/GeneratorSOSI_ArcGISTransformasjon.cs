@@ -2412,10 +2412,10 @@ namespace Selberix.EA.Tools
             // The counter starts at 1 for the first use, so the first duplicate gets the suffix 2.
             if (_navnOversikt.ContainsKey(navn))
             {
-                int num = _navnOversikt[navn];
-                num = num + 1;
-                _navnOversikt[navn] = num;
-                navn = navn + num.ToString();
+                int lopenummer = _navnOversikt[navn];
+                lopenummer = lopenummer + 1;
+                _navnOversikt[navn] = lopenummer;
+                navn = navn + lopenummer.ToString();
             }
             else
             {
