@@ -26,7 +26,7 @@ namespace Selberix.EA.Tools
 
             // Databasen er laget med transliterasjonen som frmPostGIS lagret.
             TransliterationStrategy transliterationStrategy;
-            if ("transliterate-norwegian-characters-to-two-chars".Equals(Properties.Settings.Default.PostGISTransliteration))
+            if (TransliterateNorwegianCharatersToTwoChars.Identifier.Equals(Properties.Settings.Default.PostGISTransliteration))
             {
                 transliterationStrategy = new TransliterateNorwegianCharatersToTwoChars();
             }
