@@ -124,7 +124,7 @@ namespace Selberix.EA.Tools
 
 
 
-        private void KopierTilProduktspek(Repository Repository, Package valgtPakke)
+        private void KopierTilProduktspek(Repository repository, Package valgtPakke)
         {
 
             LogDebug("Til valgt pakke: " + valgtPakke.Name, "System");
@@ -143,14 +143,14 @@ namespace Selberix.EA.Tools
                         if (attr.ClassifierID != 0 && attr.Type.ToLower() != "characterstring" && attr.Type.ToLower() != "integer" && attr.Type.ToLower() != "real" && attr.Type.ToLower() != "boolean" && attr.Type.ToLower() != "date" && attr.Type.ToLower() != "datetime" && attr.Type.ToLower() != "punkt" && attr.Type.ToLower() != "kurve" && attr.Type.ToLower() != "flate")
                         {
 
-                            Repository.WriteOutput("Kopiering", attr.Type, 0);
+                            repository.WriteOutput("Kopiering", attr.Type, 0);
                             try
                             {
                                 int classifier = FinnesObjektIPakke(attr.Type, valgtPakke);
                                 if (classifier == 0)
                                 {
 
-                                    Element elm = Repository.GetElementByID(attr.ClassifierID);
+                                    Element elm = repository.GetElementByID(attr.ClassifierID);
 
                                     // A classifier that already lives in the target package is
                                     // left as it is, and the attribute keeps pointing at it.
@@ -179,7 +179,7 @@ namespace Selberix.EA.Tools
                             }
                             catch (Exception ex)
                             {
-                                Repository.WriteOutput("Kopiering", ex.Message, 0);
+                                repository.WriteOutput("Kopiering", ex.Message, 0);
                             }
                         }
 
