@@ -100,7 +100,6 @@ namespace Selberix.EA.Tools
             // required.
             if (cbKoordinatsystem.SelectedItem != null && txtSkjema.Text.Length > 0)
             {
-                var dbSkjema = txtSkjema.Text;
                 // The Srid column of the embedded table is passed on as the EPSG code.
                 var epsg = cbKoordinatsystem.SelectedValue.ToString();
                 TransliterationStrategy transliterationStrategy;
